@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class ObstacleControl : MonoBehaviour
+{
+	[HideInInspector]
+	public int shapeNumber;
+	
+	
+	public virtual void Start ()
+	{
+		name = "Obstacle";
+		VectorLine line  = Vector.MakeLine("Obstacle", LineData.use.shapePoints[shapeNumber]);
+		VectorManager.ObjectSetup(gameObject, line, Visibility.Static, Brightness.Fog);
+		BoxCollider boxCollider  = (BoxCollider)collider;
+		// Collider height and center are scaled by the shape's Y factor so collisions match the
+		// drawn shape; x and z stay as authored.
+		float size  = boxCollider.size.y * LineData.use.shapeSizeY[shapeNumber];
+		Vector3 boxSize = boxCollider.size;
+		boxSize.y = size;
+		boxCollider.size = boxSize;
+		float center  = boxCollider.center.y * LineData.use.shapeSizeY[shapeNumber];
+		Vector3 boxCenter = boxCollider.center;
+		boxCenter.y = center;
+		boxCollider.center = boxCenter;
+	}
+}

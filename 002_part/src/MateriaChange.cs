@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class MateriaChange : MonoBehaviour {
+	public Material[] mat;
+	// Use this for initialization
+	void Start () {
+		// Device model 3 shifts non-zero languages two entries further into mat, so language 1
+		// uses mat[3] there and mat[1] elsewhere.
+		int count =  0;
+		if(GlobalData.Instance().DeviceModel == 3)
+		{
+			count = 2;
+		}
+		
+		if(GlobalData.Instance().Language == 0)
+		{
+		renderer.material = mat[GlobalData.Instance().Language];
+		}
+		else
+		{
+		renderer.material = mat[count +GlobalData.Instance().Language];	
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+}
