@@ -254,7 +254,7 @@ public class EnemyTankControl: MonoBehaviour {
 		myRigidbody.MovePosition(myRigidbody.position + myTransform.forward * currentSpeed * Time.deltaTime * avoidScript.modSpeed);
 	}
 
-	IEnumerator DestroySelf (bool immediate) {
+	public IEnumerator DestroySelf (bool immediate) {
 		// The tank is dropped far below the field at once so it leaves view and contact before
 		// Destroy takes effect.
 		myTransform.Translate(Vector3.up * -999);
