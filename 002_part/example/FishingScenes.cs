@@ -68,14 +68,13 @@ public static partial class FishingScenes
 	{
 		Kept();
 		float h = GlobalData.Instance().HalfCamerHeight;
-		Camera ui = Cam("UICamera", null, 0, 0, -500, "UITITLECAM", h);
+		Cam("UICamera", null, 0, 0, -500, "UITITLECAM", h);
 		Camera main = Cam("Main Camera", null, 0, 0, -500, "MainCamera", 0);
 
 		GameObject back = Quad("Background", null, 0, 0, 10, "TitleBackground");
 		back.AddComponent<MateriaChange>().mat = Mats("TitleBackground", LANGUAGES + 2);
 		GameObject logo = Quad("TitleLogo", null, 0, h - 200, 5, "TitleLogo");
 		logo.AddComponent<Title_Change>().free = Mat("TitleLogoFree");
-		logo.AddComponent<RF_MaterialChange>().En = Mat("TitleLogoEn");
 
 		UITitleSprite sprite = Add<UITitleSprite>("TitleSprite", null, 0, 0, 0);
 		sprite.spriteMan = Sprites("TitleSprites", null, 1024, 1024);
@@ -122,16 +121,18 @@ public static partial class FishingScenes
 		f.frameObject = Add<UIFrameObject>("FrameObject", r, 0, 0, -2);
 		f.frameStatOption = Add<UI_FrameStatOption>("FrameStatOption", r, 0, 0, -2);
 
-		f.frameSalesFish = Add<UISalesManager>("FishSales", r, 0, 0, -2);
-		f.frameSalesFish.gameObject.tag = "TouchObject";
-		f.frameSalesFish.popupPrefab = f.popupPrefab;
-		// A sibling: the manager's Awake turns itself on recursively but keeps the panel off.
-		UISalesObject so = Add<UISalesObject>("SalesObject", r, 640, 0, -2);
+		// The panel under the manager, woken first: the manager's Awake turns it off, then itself
+		// and everything under it on again.
+		GameObject sales = Add<Transform>("FishSales", r, 0, 0, -2).gameObject;
+		UISalesObject so = Add<UISalesObject>("SalesObject", sales.transform, 0, 0, 0);
 		so.spriteMan = Sprites("SalesSprites", so.transform, 1024, 1024);
 		so.spriteManButton = Sprites("SalesButtonSprites", so.transform, 1024, 1024);
-		so.spSalesNumber = Label("SalesNumber", r, 740, 60, "");
-		so.spSalesCoins = Label("SalesCoins", r, 740, 0, "");
-		so.spTotalCoins = Label("TotalCoins", r, 740, -60, "");
+		so.spSalesNumber = Label("SalesNumber", so.transform, 100, 60, "");
+		so.spSalesCoins = Label("SalesCoins", so.transform, 100, 0, "");
+		so.spTotalCoins = Label("TotalCoins", so.transform, 100, -60, "");
+		f.frameSalesFish = sales.AddComponent<UISalesManager>();
+		sales.tag = "TouchObject";
+		f.frameSalesFish.popupPrefab = f.popupPrefab;
 		f.frameSalesFish.salesObject = so;
 
 		f.bucksShop = Add<UIBucksShop>("BucksShop", r, 0, 0, -2);
