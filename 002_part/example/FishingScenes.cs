@@ -121,8 +121,8 @@ public static partial class FishingScenes
 		f.frameObject = Add<UIFrameObject>("FrameObject", r, 0, 0, -2);
 		f.frameStatOption = Add<UI_FrameStatOption>("FrameStatOption", r, 0, 0, -2);
 
-		// The panel under the manager, woken first: the manager's Awake turns it off, then itself
-		// and everything under it on again.
+		// Held inactive, as the scene kept it: UIFrameProcess turns it on when it opens the fish
+		// sales; that first activation wakes the manager, then the panel under it.
 		GameObject sales = Add<Transform>("FishSales", r, 0, 0, -2).gameObject;
 		UISalesObject so = Add<UISalesObject>("SalesObject", sales.transform, 0, 0, 0);
 		so.spriteMan = Sprites("SalesSprites", so.transform, 1024, 1024);
@@ -134,6 +134,7 @@ public static partial class FishingScenes
 		sales.tag = "TouchObject";
 		f.frameSalesFish.popupPrefab = f.popupPrefab;
 		f.frameSalesFish.salesObject = so;
+		sales.SetActiveRecursively(false);
 
 		f.bucksShop = Add<UIBucksShop>("BucksShop", r, 0, 0, -2);
 		f.bucksShop.gameObject.tag = "TouchObject";
