@@ -67,6 +67,8 @@ public class MapPointer : MonoBehaviour
 
 	void TouchBegin(Touch touch)
 	{
+		if(pressed)
+			return;
 		pressed = manager.MapSelecting && Touched(touch);
 		fingerId = touch.fingerId;
 	}
