@@ -134,6 +134,7 @@ public static partial class FishingScenes
 		sales.tag = "TouchObject";
 		f.frameSalesFish.popupPrefab = f.popupPrefab;
 		f.frameSalesFish.salesObject = so;
+		sales.active = false;	// saved off, as the frames it closes leave it: GUI_FISHSALES turns it on
 
 		f.bucksShop = Add<UIBucksShop>("BucksShop", r, 0, 0, -2);
 		f.bucksShop.gameObject.tag = "TouchObject";

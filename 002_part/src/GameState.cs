@@ -131,6 +131,10 @@ public class GameState : MonoBehaviour {
 	/// </summary>
 	public void ChangeState(_State newState) {
 		state = newState;
+		// The fish takes the lure's place on the line, a broken line loses it, and lureControl
+		// hangs a fresh one on entering Idle.
+		if(newState == _State.state_Idle || newState == _State.state_Catch || newState == _State.state_Failed)
+			lure.DisableLure();
 
 		if(newState == _State.state_Idle) {
 			reel.RotateReset();

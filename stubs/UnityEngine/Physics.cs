@@ -231,7 +231,11 @@ namespace UnityEngine.StandIn
 					if (v != Vector3.zero) rb.transform.position += v * Dt;
 					if (w != Vector3.zero) rb.transform.rotation = Quaternion.AngleAxis(w.magnitude * Dt * Mathf.Rad2Deg, w) * rb.transform.rotation;
 				}
-				// Joints hold their connected body.
+			}
+			// Joints hold their connected body, after every body has moved.
+			foreach (var go in Engine.Objects)
+			{
+				if (go == null || !go.activeInHierarchy) continue;
 				foreach (var j in go.GetComponents<Joint>())
 				{
 					if (j == null || j.connectedBody == null) continue;
