@@ -134,6 +134,7 @@ public static partial class FishingScenes
 		sales.tag = "TouchObject";
 		f.frameSalesFish.popupPrefab = f.popupPrefab;
 		f.frameSalesFish.salesObject = so;
+		sales.active = false;
 
 		f.bucksShop = Add<UIBucksShop>("BucksShop", r, 0, 0, -2);
 		f.bucksShop.gameObject.tag = "TouchObject";

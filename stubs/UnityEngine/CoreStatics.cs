@@ -113,10 +113,10 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLoad(Engine.IndexOf(name), false); }
 		public static void LoadLevelAdditive(int index) { Engine.RequestLoad(index, true); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(Engine.IndexOf(name), true); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, false); }
-		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(Engine.IndexOf(name), false); }
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Engine.RequestLoad(index, true); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.RequestLoad(Engine.IndexOf(name), true); }
+		public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoad(index, false, true); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(Engine.IndexOf(name), false, true); }
+		public static AsyncOperation LoadLevelAdditiveAsync(int index) { return Engine.RequestLoad(index, true, true); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.RequestLoad(Engine.IndexOf(name), true, true); }
 		public static void Quit()
 		{
 			if (Engine.Quitting) return;

@@ -10,7 +10,7 @@ namespace UnityEngine.StandIn
 	public static class Engine
 	{
 		internal sealed class Timer { public MonoBehaviour owner; public string name; public float next, rate; public bool dead; }
-		internal sealed class Load { public int index; public bool additive; public AsyncOperation op; }
+		internal sealed class Load { public int index, after; public bool additive; public AsyncOperation op; }
 
 		internal static readonly List<GameObject> scene = new List<GameObject>(), prefabs = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -376,9 +376,10 @@ namespace UnityEngine.StandIn
 		}
 
 		// ---- scene loads ----
-		internal static AsyncOperation RequestLoad(int index, bool additive)
+		// An async load takes effect at the end of the frame after the request (loads keep their order).
+		internal static AsyncOperation RequestLoad(int index, bool additive, bool async = false)
 		{
-			var l = new Load { index = index, additive = additive, op = new AsyncOperation() };
+			var l = new Load { index = index, additive = additive, op = new AsyncOperation(), after = async ? Time.frames + 1 : 0 };
 			loads.Add(l);
 			if (!inFrame && !loading) FlushLoads();
 			return l.op;
@@ -389,6 +390,7 @@ namespace UnityEngine.StandIn
 			try {
 				while (loads.Count > 0) {
 					var l = loads[0];
+					if (l.after > Time.frames) break;
 					KeyValuePair<string, Action> s;
 					if (!scenes.TryGetValue(l.index, out s)) {
 						loads.RemoveAt(0);
