@@ -74,17 +74,9 @@ public class UIFrameObject : MonoBehaviour
 
 	void Update()
 	{
-		if(moveTime < 0f)
+		if(moveTime < 0f || !UILayOut.Slide(transform, home, ref moveTime, moveBack))
 			return;
 
-		moveTime += Time.deltaTime;
-		float t = Mathf.Clamp01(moveTime / 0.4f);
-		Vector3 off = home + new Vector3(640f, 0, 0);
-		transform.localPosition = moveBack ? Vector3.Lerp(home, off, t) : Vector3.Lerp(off, home, t);
-		if(t < 1f)
-			return;
-
-		moveTime = -1f;
 		if(moveBack) {
 			moveBackEnd = true;
 			gameObject.SetActiveRecursively(false);

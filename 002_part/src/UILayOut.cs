@@ -93,6 +93,19 @@ public class UILayOut : MonoBehaviour
 	/// <summary>
 	/// True when the piece is shown and pos lies in the w by h box centred on it.
 	/// </summary>
+	/// <summary>Moves a frame from 640 right of home in (or back out) over 0.4 s; true once the move is over.</summary>
+	public static bool Slide(Transform frame, Vector3 home, ref float moveTime, bool outward)
+	{
+		moveTime += Time.deltaTime;
+		float t = Mathf.Clamp01(moveTime / 0.4f);
+		Vector3 off = home + new Vector3(640f, 0, 0);
+		frame.localPosition = outward ? Vector3.Lerp(home, off, t) : Vector3.Lerp(off, home, t);
+		if(t < 1f)
+			return false;
+		moveTime = -1f;
+		return true;
+	}
+
 	public static bool Hit(GameObject piece, Vector2 pos, float w, float h)
 	{
 		Vector3 c = piece.transform.position;
