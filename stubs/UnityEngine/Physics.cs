@@ -232,6 +232,21 @@ namespace UnityEngine.StandIn
 					if (w != Vector3.zero) rb.transform.rotation = Quaternion.AngleAxis(w.magnitude * Dt * Mathf.Rad2Deg, w) * rb.transform.rotation;
 				}
 			}
+			// A body is pushed out of another object's solid collider along the shallowest axis,
+			// keeping a hair of overlap so that it stays in contact.
+			foreach (var a in cols)
+			{
+				Rigidbody rb = a.attachedRigidbody;
+				if (rb == null || rb.isKinematic || !rb.detectCollisions || a.isTrigger) continue;
+				foreach (var b in cols)
+				{
+					if (b.isTrigger || ReferenceEquals(b.attachedRigidbody, rb) || ignored.Contains((a, b)) || !a.bounds.Intersects(b.bounds)) continue;
+					int axis = Overlap(a.bounds, b.bounds, out Vector3 lo, out Vector3 hi, out float side);
+					Vector3 shift = Vector3.zero;
+					shift[axis] = Math.Max(0, hi[axis] - lo[axis] - 0.01f) * side;
+					rb.transform.position += shift;
+				}
+			}
 			// Joints hold their connected body, after every body has moved.
 			foreach (var go in Engine.Objects)
 			{
@@ -265,6 +280,16 @@ namespace UnityEngine.StandIn
 			foreach (var (msg, a, b) in events) { Send(msg, a, b); Send(msg, b, a); }
 		}
 
+		// The overlap of two boxes and its shallowest axis; side is +1 or -1 as a lies on b's far or near side of it.
+		static int Overlap(Bounds a, Bounds b, out Vector3 lo, out Vector3 hi, out float side)
+		{
+			lo = Vector3.Max(a.min, b.min); hi = Vector3.Min(a.max, b.max);
+			Vector3 depth = hi - lo;
+			int axis = 0; for (int i = 1; i < 3; i++) if (depth[i] < depth[axis]) axis = i;
+			side = a.center[axis] >= b.center[axis] ? 1 : -1;
+			return axis;
+		}
+
 		// Sends to self's object and, if another, to its body's object.
 		static void Send(string msg, Collider self, Collider other)
 		{
@@ -279,11 +304,10 @@ namespace UnityEngine.StandIn
 				if (msg == "OnCollisionEnter")
 				{
 					// One contact: the middle of the overlap, normal along the shallowest axis toward self.
-					Bounds a = self.bounds, b = other.bounds;
-					Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max), depth = hi - lo, n = Vector3.zero;
-					int axis = 0; for (int i = 1; i < 3; i++) if (depth[i] < depth[axis]) axis = i;
-					n[axis] = a.center[axis] >= b.center[axis] ? 1 : -1;
-					col.contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = self, otherCollider = other, separation = -depth[axis] } };
+					Vector3 n = Vector3.zero;
+					int axis = Overlap(self.bounds, other.bounds, out Vector3 lo, out Vector3 hi, out float side);
+					n[axis] = side;
+					col.contacts = new[] { new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = self, otherCollider = other, separation = lo[axis] - hi[axis] } };
 				}
 				arg = col;
 			}

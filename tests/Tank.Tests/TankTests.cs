@@ -100,8 +100,9 @@ public class JobTests : GameTest {
 		Game.Seconds(1.5f);
 		Assert.Equal(0, Game.LineY("Chars2"));
 		before = Game.Player.position;
-		Game.Seconds(1);
-		Assert.InRange(Game.Player.position.z - before.z, 0.1f, 1.5f);
+		Game.Seconds(5);
+		Assert.InRange(Game.Player.position.z - before.z, -0.01f, 0.01f);
+		Assert.Equal(0, Game.LineY("Chars2"));
 		Feed.Axis("Vertical", -1);
 		Game.Seconds(3);
 		Assert.Equal(10000, Game.LineY("Chars2"));
