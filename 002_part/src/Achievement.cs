@@ -7,15 +7,13 @@ public class ACHIEVEMENT {
 }
 
 /// <summary>
-/// Records progress per achievement id (saved with the profile); an achievement is reached when
-/// its progress meets its goal. Reporting to a game service is not rebuilt.
+/// Records progress per achievement id (saved with the profile). Reporting to a game service is not rebuilt.
 /// </summary>
 public class Achievement {
 	public enum _ACHIEVEMENT { Quest = 2, Coin = 5, Bucks = 6, Enhancement = 7 }
 
-	// Goal per id: quests completed, coins held, bucks held, upgrade level, maps visited (a bit each).
-	static readonly int[] goal = { 0, 0, 30, 0, 0, 100000, 1000, 5, 31 };
-	internal static int[] progress = new int[goal.Length];
+	// Progress per id: quests completed, coins held, bucks held, upgrade level, maps visited (a bit each).
+	internal static int[] progress = new int[9];
 
 	public static void CheckAchievement(int id, int value) {
 		if (id == (int)_ACHIEVEMENT.Quest)
@@ -23,9 +21,5 @@ public class Achievement {
 		else if (id == ACHIEVEMENT.TRAVEL_MODE)
 			value = progress[id] | (1 << value);
 		if (value > progress[id]) progress[id] = value;
-	}
-
-	public static bool Reached(int id) {
-		return goal[id] > 0 && progress[id] >= goal[id];
 	}
 }

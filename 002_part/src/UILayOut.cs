@@ -90,9 +90,6 @@ public class UILayOut : MonoBehaviour
 		return obj;
 	}
 
-	/// <summary>
-	/// True when the piece is shown and pos lies in the w by h box centred on it.
-	/// </summary>
 	/// <summary>Moves a frame from 640 right of home in (or back out) over 0.4 s; true once the move is over.</summary>
 	public static bool Slide(Transform frame, Vector3 home, ref float moveTime, bool outward)
 	{
@@ -106,6 +103,9 @@ public class UILayOut : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>
+	/// True when the piece is shown and pos lies in the w by h box centred on it.
+	/// </summary>
 	public static bool Hit(GameObject piece, Vector2 pos, float w, float h)
 	{
 		Vector3 c = piece.transform.position;

@@ -7,31 +7,14 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5;
 		public bool orthographic;
-		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		float aspectSet;
 		public float aspect { get => aspectSet > 0 ? aspectSet : (float)pixelWidth / pixelHeight; set => aspectSet = value; }
-		public void ResetAspect() => aspectSet = 0;
 		public int pixelWidth => Math.Max(1, (int)(Screen.width * rect.width));
 		public int pixelHeight => Math.Max(1, (int)(Screen.height * rect.height));
 		public Rect pixelRect => new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight);
-
-		static IEnumerable<Camera> Live()
-		{
-			foreach (var go in Engine.Objects)
-				if (go != null && go.activeInHierarchy)
-					foreach (var c in go.GetComponents<Camera>()) if (c.enabled) yield return c;
-		}
-		public static Camera main
-		{
-			get { Camera first = null; foreach (var c in Live()) { if (c.CompareTag("MainCamera")) return c; first = first ?? c; } return first; }
-		}
-		public static Camera[] allCameras => new List<Camera>(Live()).ToArray();
-		public static int allCamerasCount => allCameras.Length;
 
 		// Half size of the view at distance 1 (perspective) or in world units (orthographic).
 		Vector2 Half(float z) { float h = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); return new Vector2(h * aspect, h); }
@@ -51,11 +34,5 @@ namespace UnityEngine
 		public Vector3 ScreenToViewportPoint(Vector3 s) { Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
 		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
-		public Ray ViewportPointToRay(Vector3 v)
-		{
-			if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward);
-			Vector3 o = transform.position; return new Ray(o, ViewportToWorldPoint(new Vector3(v.x, v.y, 1)) - o);
-		}
-		public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(ScreenToViewportPoint(s));
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
 		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return par == null ? lp : par.TransformPoint(lp); }
@@ -55,13 +54,9 @@ namespace UnityEngine
 				ls = par == null ? s : Div(s, par.lossyScale);
 			}
 		}
-		public void SetParent(Transform p) { parent = p; }
 		public Transform root { get { return par == null ? this : par.root; } }
-		public int childCount { get { return kids.Count; } }
 		public int GetChildCount() { return kids.Count; }
 		public Transform GetChild(int index) { return kids[index]; }
-		public bool IsChildOf(Transform t) { return ReferenceEquals(this, t) || (par != null && par.IsChildOf(t)); }
-		public void DetachChildren() { foreach (var k in kids.ToArray()) k.parent = null; }
 		public Transform Find(string name)
 		{
 			var t = this;
@@ -71,7 +66,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -79,23 +73,17 @@ namespace UnityEngine
 			var q = lp + lr * Vector3.Scale(ls, p);
 			return par == null ? q : par.TransformPoint(q);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (par != null) p = par.InverseTransformPoint(p);
 			return Div(Quaternion.Inverse(lr) * (p - lp), ls);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Rotate(Vector3 eulerAngles) { lr = lr * Quaternion.Euler(eulerAngles); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Translate(Vector3 translation) { position = position + TransformDirection(translation); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
 	}

@@ -5,60 +5,29 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
-	public class PhysicMaterial : Object
-	{
-		public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness;
-		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
-	}
-
 	public class Rigidbody : Component
 	{
-		internal bool sleeping;
-		Vector3 vel, angVel;
-		public Vector3 velocity { get => vel; set { vel = value; sleeping = false; } }
-		public Vector3 angularVelocity { get => angVel; set { angVel = value; sleeping = false; } }
-		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass = 1, drag, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic, detectCollisions = true;
 		public RigidbodyConstraints constraints;
-		public Vector3 centerOfMass;
-		public bool freezeRotation
-		{
-			get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
-			set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
-		}
 		public Vector3 position { get => transform.position; set => transform.position = value; }
-		public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 		// Moves at once, so what the caller reads next (transform.position) is the new place.
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
 		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			if (isKinematic) return;
 			float dt = PhysicsWorld.Dt, m = mass > 0 ? mass : 1;
 			velocity += mode == ForceMode.Force ? f * (dt / m) : mode == ForceMode.Acceleration ? f * dt : mode == ForceMode.Impulse ? f / m : f;
 		}
-		public void AddRelativeForce(Vector3 f) => AddForce(transform.rotation * f);
 		public void AddRelativeForce(Vector3 f, ForceMode mode) => AddForce(transform.rotation * f, mode);
-		public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
-		public void AddTorque(Vector3 t, ForceMode mode)
-		{
-			if (isKinematic) return;
-			float dt = PhysicsWorld.Dt, m = mass > 0 ? mass : 1;
-			angularVelocity += mode == ForceMode.Force ? t * (dt / m) : mode == ForceMode.Acceleration ? t * dt : mode == ForceMode.Impulse ? t / m : t;
-		}
-		public void Sleep() { vel = angVel = Vector3.zero; sleeping = true; }
-		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
 	}
 
 	public abstract class Collider : Component
 	{
 		public bool enabled = true, isTrigger;
-		public PhysicMaterial material, sharedMaterial;
 		public Rigidbody attachedRigidbody
 		{
 			get { for (Transform t = transform; t != null; t = t.parent) { var r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; }
@@ -77,8 +46,6 @@ namespace UnityEngine
 			}
 		}
 		static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
-		public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
-		public bool Raycast(Ray ray, out RaycastHit hit, float distance) => PhysicsWorld.Cast(this, ray, distance, out hit);
 	}
 
 	public class BoxCollider : Collider
@@ -101,7 +68,6 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public Mesh sharedMesh; public bool convex;
 		internal override void LocalBox(out Vector3 c, out Vector3 h) { c = Vector3.zero; h = Vector3.one * 0.5f; }
 	}
 
@@ -114,29 +80,24 @@ namespace UnityEngine
 	{
 		public Collider collider; public Rigidbody rigidbody; public Vector3 relativeVelocity; public ContactPoint[] contacts;
 		public GameObject gameObject => collider is null ? null : collider.gameObject;
-		public Transform transform => collider is null ? null : collider.transform;
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point, normal; public float distance; public Collider collider;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
 	}
 
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
-		public Vector3 anchor, axis = Vector3.right, connectedAnchor;
-		public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
+		public Vector3 anchor;
 		// Where the connected body is held, or null to leave it be.
 		internal virtual Vector3? Hold(Vector3 at, Vector3 body) => at;
 	}
-	public class HingeJoint : Joint { public bool useSpring, useMotor, useLimits; }
-	public class FixedJoint : Joint { }
+	public class HingeJoint : Joint { }
 	public class SpringJoint : Joint
 	{
-		public float spring = 2, damper = 0.2f, minDistance, maxDistance;
+		public float minDistance, maxDistance;
 		// Keeps the body between minDistance and maxDistance of the anchor.
 		internal override Vector3? Hold(Vector3 at, Vector3 body)
 		{
@@ -149,20 +110,12 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~4, AllLayers = ~0, IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = ~4;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static void IgnoreCollision(Collider a, Collider b) => IgnoreCollision(a, b, true);
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore) { if (ignore) PhysicsWorld.ignored.Add((a, b)); else PhysicsWorld.ignored.Remove((a, b)); }
-		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) => Raycast(origin, direction, out _, distance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) => Raycast(origin, direction, out _, distance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) => Raycast(origin, direction, out hit, distance, DefaultRaycastLayers);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance, int layerMask) => Raycast(new Ray(origin, direction), out hit, distance, layerMask);
-		public static bool Raycast(Ray ray) => Raycast(ray, out _, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, float distance) => Raycast(ray, out _, distance, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray, out hit, distance, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
 		{
 			hit = default; bool found = false;
@@ -216,7 +169,7 @@ namespace UnityEngine.StandIn
 				if (go == null || !go.activeInHierarchy) continue;
 				foreach (var rb in go.GetComponents<Rigidbody>())
 				{
-					if (rb == null || rb.isKinematic || rb.sleeping) continue;
+					if (rb == null || rb.isKinematic) continue;
 					Vector3 v = rb.velocity, w = rb.angularVelocity;
 					if (rb.useGravity) v += Physics.gravity * Dt;
 					v *= Math.Max(0, 1 - rb.drag * Dt); w *= Math.Max(0, 1 - rb.angularDrag * Dt);

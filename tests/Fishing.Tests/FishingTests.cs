@@ -75,7 +75,6 @@ public class FishingTests : GameTest {
 			}
 			Game.Key("Escape", 30);
 		}
-		Assert.True(Achievement.Reached(ACHIEVEMENT.TRAVEL_MODE));
 	}
 
 	// ---- 2. Casting ----

@@ -145,7 +145,6 @@ public class FramesTests : GameTest {
 		Engine.Run(100);
 		Assert.Equal(100200, P.Coins);
 		Assert.True(P.GetFish(0).locked);
-		Assert.True(Achievement.Reached((int)Achievement._ACHIEVEMENT.Coin));
 		Assert.Contains("FishSalesButton", Game.Show("MenuButton"));
 		Assert.Equal("", Game.Show("SalesBoard"));
 	}
@@ -341,7 +340,7 @@ public class FramesTests : GameTest {
 		Assert.Equal(bucks == bucksAfter ? "Not enough bucks." : null, Frames.Text("Popup(Clone)/PopupMessage/Message"));
 	}
 
-	// Upgrading to level 5 costs 13 bucks and reaches the upgrade achievement; without them, popup 28.
+	// Upgrading to level 5 costs 13 bucks; without them, popup 28.
 	[Theory]
 	[InlineData(20, 5, 7)]
 	[InlineData(12, 4, 12)]
@@ -352,7 +351,6 @@ public class FramesTests : GameTest {
 		Frames.Yes(3, 30);
 		Assert.Equal(level, P.GetRodData(0).UpgradeLevel);
 		Assert.Equal(bucksAfter, P.Bucks);
-		Assert.Equal(level == 5, Achievement.Reached((int)Achievement._ACHIEVEMENT.Enhancement));
 		Assert.Equal(level < 5, Game.Show("UpgradeIcon") != "");
 	}
 

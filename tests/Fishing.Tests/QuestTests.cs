@@ -127,7 +127,7 @@ public class QuestTests : GameTest {
 		Assert.Equal(new[] { "Quest 0", "Quest 1", "Quest 2" }, new[] { Board.Slot(0), Board.Slot(1), Board.Slot(2) });
 	}
 
-	// 4. Claim pays, checks the coin and bucks achievements, unlocks the next chain quest, removes it, ranks up
+	// 4. Claim pays, unlocks the next chain quest, removes it, ranks up
 	[Fact]
 	public void ClaimPaysUnlocksRemovesAndRanksUp () {
 		Board.Open((p, g) => {
@@ -144,7 +144,6 @@ public class QuestTests : GameTest {
 		Assert.Equal("Claim", Board.Info("ActionButton"));
 		Game.Tap(Board.ActionX, Board.ButtonY, 20);
 		Assert.Equal(new[] { 220, 100100, 1000 }, new[] { pl.ExpPoint, pl.Coins, pl.Bucks });
-		Assert.True(Achievement.Reached(5) && Achievement.Reached(6));
 		Assert.True(Board.Enabled(51));
 		Assert.Equal(1, pl.GetQuestCount());
 

@@ -42,7 +42,7 @@ public static class Rules {
 		Object.Destroy(q);
 		s.Append($"|option {g.option.soundVolume} {g.option.musicVolume} {g.option.reelPosX} {g.option.reelPosY}");
 		foreach (bool b in g.tutorial.tutorialLevel) s.Append(b ? "1" : "0");
-		s.Append($" {g.tutorial.HelpEquipCount}|coin achievement {Achievement.Reached((int)Achievement._ACHIEVEMENT.Coin)}");
+		s.Append($" {g.tutorial.HelpEquipCount}");
 		return s.ToString();
 	}
 }
@@ -249,7 +249,6 @@ public class RulesTests : GameTest {
 		g.option.reelPosX = 123;
 		g.tutorial.tutorialLevel[3] = true;
 		g.tutorial.HelpEquipCount = 2;
-		Achievement.CheckAchievement((int)Achievement._ACHIEVEMENT.Coin, 200000);
 
 		Rules.ToMapSelect();
 		Assert.Equal(2, Application.loadedLevel);

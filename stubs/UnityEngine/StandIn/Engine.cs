@@ -25,14 +25,11 @@ namespace UnityEngine.StandIn
 		static bool inFrame, loading;
 		const float Eps = 1e-4f;
 
-		/// <summary>Actions run at the end of Reset (tests and examples clear their own statics here).</summary>
-		public static readonly List<Action> ResetHooks = new List<Action>();
 		/// <summary>Exceptions thrown by script callbacks (logged to stderr, as Unity logs them and goes on).</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static bool Quitting { get; set; }
 		public static RuntimePlatform Platform { get; set; } = RuntimePlatform.IPhonePlayer;
 		public static SystemLanguage Language { get; set; } = SystemLanguage.English;
-		public static int Frame { get { return Time.frames; } }
 		public static List<GameObject> Objects { get { return scene.FindAll(g => !g.destroyed); } }
 
 		public static void Reset()
@@ -42,12 +39,11 @@ namespace UnityEngine.StandIn
 			scene.Clear(); prefabs.Clear(); pendingDestroy.Clear(); later.Clear(); routines.Clear(); invokes.Clear();
 			scenes.Clear(); loads.Clear(); awakeQueue.Clear(); Errors.Clear();
 			building = 0; inFrame = loading = Quitting = false;
-			Application.level = -1; Application.levelName = "";
+			Application.level = -1;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();
 			PhysicsWorld.Reset();
-			foreach (var h in ResetHooks.ToArray()) h();
 		}
 		static void Kill(GameObject g) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 
@@ -401,8 +397,6 @@ namespace UnityEngine.StandIn
 						foreach (var g in scene.ToArray()) if (!g.destroyed && !g.tr.root.go.keep) DestroyNow(g);
 					bool first = Application.level < 0;
 					Application.level = l.index;
-					Application.levelName = s.Key;
-					Time.levelStart = Time.time;
 					Build(s.Value);
 					loads.RemoveAt(0);
 					l.op.done = true;
