@@ -88,8 +88,9 @@ public static partial class FishingScenes
 		sel.fontMaterial = Mats("Font", LANGUAGES);
 
 		GameObject howTo = new GameObject("HowTo");
+		int gab = GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD ? 720 : 640;	// as TitleControl steps them
 		for (int i = 0; i < 4; i++)
-			Quad("Page" + (i + 1), howTo.transform, 640 * i, 0, 0, "HowToPage" + (i + 1)).AddComponent<RF_MaterialChange>().En = Mat("HowToPageEn" + (i + 1));
+			Quad("Page" + (i + 1), howTo.transform, gab * i, 0, 0, "HowToPage" + (i + 1)).AddComponent<RF_MaterialChange>().En = Mat("HowToPageEn" + (i + 1));
 
 		TitleControl title = Add<TitleControl>("TitleControl", null, 0, 0, 0);
 		title.gameObject.tag = "TouchObject";

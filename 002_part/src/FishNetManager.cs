@@ -76,6 +76,7 @@ public class FishNetManager : MonoBehaviour
 		} else if(Box(p, 205, -125, 100, 100)) {
 			Player.Fish f = Player.Instance().GetFish(index);
 			f.locked = !f.locked;
+			GlobalData.Instance().fileIO.DataSave();
 		} else {
 			return;
 		}

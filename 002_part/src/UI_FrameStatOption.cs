@@ -124,9 +124,10 @@ public class UI_FrameStatOption : MonoBehaviour
 			Destroy(root);
 			root = null;
 			destroyed = true;
-		} else {
-			moveInEnd = true;
 		}
+		// Set after a move-out too: UIFrameProcess waits for the move-in before it looks at the
+		// hide, so a Back during the move-in would leave it waiting.
+		moveInEnd = true;
 	}
 
 	public void SetText(string callName, string power, string duration, string tension, string length, string bucks, string coins)

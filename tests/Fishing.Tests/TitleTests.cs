@@ -108,6 +108,10 @@ public class TitleTests : GameTest {
 		Assert.Equal("", Game.Show("OptionFrame"));
 		Assert.True(TitleSteps.MenuIn());
 		Assert.True(TitleSteps.Obj("Main Camera").active);
+		Engine.Run(40);
+		TitleSteps.Tap(TitleSteps.Options, 5);	// back while the frame still slides in
+		Game.Key("Escape", 60);
+		Assert.False(TitleSteps.Obj("FrameCamera").active);
 	}
 
 	[Fact]
@@ -216,6 +220,8 @@ public class TitleTests : GameTest {
 		Assert.Equal(1.15f, loading.transform.localScale.x, 3);
 		TitleSteps.Tap(TitleSteps.HowTo, 40);
 		Assert.Equal("HowToPage1", TitleSteps.Mat("Page1"));
+		TitleSteps.Drag(630, 0);
+		Assert.Equal(0, TitleSteps.X("Page2"));
 		TitleSteps.Tap(TitleSteps.Back, 150);
 		TitleSteps.Tap(TitleSteps.FishNet, 40);
 		Assert.Equal("FishNetBack", TitleSteps.Mat("FishNetBack"));
@@ -271,6 +277,8 @@ public class TitleTests : GameTest {
 		Assert.Contains("sprite", Game.Show("fishLock"));
 		TitleSteps.Tap(266, 0);
 		Assert.Equal("1 / 2", TitleSteps.Text("FishCount"));
+		TitleSteps.Boot();
+		Assert.True(Player.Instance().GetFish(1).locked);
 	}
 
 	[Fact]
