@@ -51,6 +51,8 @@ public static partial class FishingScenes
 
 		SelectUIControl select = Quad("SelectUI", null, 0, 0, -1, "SelectUI").AddComponent<SelectUIControl>();
 		select.popupUI = Add<UIMapSelectPopup>("MapSelectPopup", select.transform, 0, 0, -2);
+		g.selectUI = select;
+		g.popupPrefab = PopupPrefab();
 
 		new GameObject("TouchManager").AddComponent<TouchManager>();
 	}

@@ -5,7 +5,8 @@ using System.Collections;
 /// The fishing flow of scene 3, loaded over a map scene. A swipe casts (Cast), the lure lands
 /// (Lure), turning a finger clockwise around the reel brings it in; a bite starts the Battle,
 /// which ends in Catch and Result (the catch/release popup) or Failed (the line broke). A lure
-/// reeled in without a bite comes back (Vain) to Idle. Escape returns to map select.
+/// reeled in without a bite comes back (Vain) to Idle. Escape while idle shows the select view
+/// (PopuMsg), which returns to map select, opens the equipment frame or closes.
 /// </summary>
 public class GameState : MonoBehaviour {
 	public enum _State {
@@ -24,6 +25,8 @@ public class GameState : MonoBehaviour {
 	public PopupDisplay		popup;
 	public WaterSpark		waterSpark;
 	public GameObject		splashPrefab;
+	public SelectUIControl	selectUI;
+	public GameObject		popupPrefab;
 	// Longest cast on each map; the line's remaining length also limits it.
 	public float[]			mapMaxDistance = { 60.0f, 70.0f, 80.0f, 90.0f, 100.0f };
 
@@ -51,6 +54,11 @@ public class GameState : MonoBehaviour {
 	float			fishWeight;
 	float			tension;
 	GameObject		fishModel;
+
+	// state_PopuMsg shows the select view, a message popup or the equipment frame
+	UIPopupMessage	popupMsg;
+	bool			bFrame;
+	int				frameLure;		// the selected lure when the frame opened
 
 	// touch
 	int				fingerId = -1;
@@ -97,7 +105,7 @@ public class GameState : MonoBehaviour {
 	void Update () {
 		if(Input.GetKey(KeyCode.Escape) && Time.time - backTime > 0.5f) {
 			backTime = Time.time;
-			GoBack();
+			Back();
 			return;
 		}
 
@@ -131,8 +139,8 @@ public class GameState : MonoBehaviour {
 	/// </summary>
 	public void ChangeState(_State newState) {
 		state = newState;
-		// The fish takes the lure's place on the line, a broken line loses it, and lureControl
-		// hangs a fresh one on entering Idle.
+		// The fish takes the lure's place on the line, a broken line loses it (one fewer in the
+		// inventory), and lureControl hangs a fresh one on entering Idle.
 		if(newState == _State.state_Idle || newState == _State.state_Catch || newState == _State.state_Failed)
 			lure.DisableLure();
 
@@ -169,6 +177,7 @@ public class GameState : MonoBehaviour {
 			reel.HideReel();
 			rod.SetBend(0.0f);
 			popup.ShowResult(0);
+			Player.Instance().RemoveLure(Player.Instance().SelectLure, 1);
 		}
 	}
 
@@ -189,8 +198,21 @@ public class GameState : MonoBehaviour {
 
 	void Cast(float power) {
 		Player p = Player.Instance();
-		if(p.SelectLure < 0 || p.GetLureCount() == 0 || p.GetSelectRodData().CurDuration < 1.0f)
+		// Refused as map select refuses a launch: popup 20 without a lure, 21 with a worn rod.
+		int msg = 0;
+		if(p.SelectLure < 0 || p.GetLureCount() == 0)
+			msg = 20;
+		else if(p.GetSelectRodData().CurDuration < 1.0f)
+			msg = 21;
+		if(msg > 0) {
+			GameObject go = Instantiate(popupPrefab) as GameObject;
+			popupMsg = go.transform.GetChild(0).GetComponent<UIPopupMessage>();
+			popupMsg.CreatePopup(2);
+			popupMsg.PopupMessage(msg, new Vector3(0.0f, -25.0f, -10.0f));
+			popupMsg.PopupButton(4);
+			ChangeState(_State.state_PopuMsg);
 			return;
+		}
 
 		float max = mapMaxDistance[gameData.mapIndex];
 		if(p.GetSelectLineData().CurLength < max)
@@ -303,6 +325,71 @@ public class GameState : MonoBehaviour {
 		ChangeState(_State.state_Idle);
 	}
 
+	/// <summary>
+	/// Escape: idle shows the select view, which it hides again; it closes a shown equipment frame,
+	/// then hangs a newly selected lure and shows the select view.
+	/// </summary>
+	void Back() {
+		UIFrameProcess frame = UIFrameProcess.Instance();
+		if(state == _State.state_Idle) {
+			SelectView(true);
+		}
+		else if(bFrame) {
+			if(!frame.FrameShow || !frame.HideUIFrame())
+				return;
+			bFrame = false;
+			GlobalData.Instance().GameStatus = GlobalData.Instance().PreGameStatus;
+			if(Player.Instance().SelectLure != frameLure)
+				lure.ChangeLure(Player.Instance().GetSelectLureID());
+			SelectView(true);
+		}
+		else if(state == _State.state_PopuMsg && popupMsg == null) {
+			SelectView(false);
+		}
+	}
+
+	void SelectView(bool show) {
+		if(show)
+			selectUI.ShowSelectUI();
+		else
+			selectUI.HideSelectUI();
+		ChangeState(show ? _State.state_PopuMsg : _State.state_Idle);
+	}
+
+	/// <summary>
+	/// The message popup's OK returns to idle. The select view's buttons: map select, the
+	/// equipment frame (opened as map select opens it, so PreGameStatus is FISHING), close. Not
+	/// while the frame shows or is moving out.
+	/// </summary>
+	void PopupTouch(Vector2 screenPos) {
+		if(popupMsg != null) {
+			if(popupMsg.CheckButtonTouch(screenPos) == 0)
+				return;
+			popupMsg.DestroyPopup();
+			Destroy(popupMsg.gameObject.transform.parent.gameObject);
+			popupMsg = null;
+			ChangeState(_State.state_Idle);
+			return;
+		}
+		if(bFrame || UIFrameProcess.Instance().FrameShow)
+			return;
+		int button = selectUI.popupUI.CheckButtonTouch(screenPos);
+		if(button == 1) {
+			GoBack();
+		}
+		else if(button == 2) {
+			selectUI.HideSelectUI();
+			bFrame = true;
+			frameLure = Player.Instance().SelectLure;
+			GlobalData.Instance().GuiStatus = GUI_STATE.LOADGAME_MENU;
+			GlobalData.Instance().GameStatus = OBJ_STATE.QUEST;
+			UIFrameProcess.Instance().FrameStart();
+		}
+		else if(button == 3) {
+			SelectView(false);
+		}
+	}
+
 	void GoBack() {
 		GlobalData.Instance().GameStatus = OBJ_STATE.MENU;
 		gameData.UsePeromon = false;
@@ -357,6 +444,9 @@ public class GameState : MonoBehaviour {
 			fingerId = touch.fingerId;
 			touchKind = 3;
 			popup.SetButtonState(pressedButton, true);
+		}
+		else if(state == _State.state_PopuMsg) {
+			PopupTouch(touch.position);
 		}
 	}
 

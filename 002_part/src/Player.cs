@@ -137,7 +137,8 @@ public class Player {
 	public int GetLureCount() { return lures.Count; }
 	public int GetLureID(int index) { return lures[index].id; }
 	public LureData GetLureData(int index) { return lures[index]; }
-	public LureData GetSelectLureData() { return lures[SelectLure]; }
+	// None when the last of the selected lure is gone (SelectLure -1).
+	public LureData GetSelectLureData() { return SelectLure < 0 ? null : lures[SelectLure]; }
 	// The prefab id of the equipped lure.
 	public int GetSelectLureID() { return GetLureID(SelectLure); }
 

@@ -43,6 +43,12 @@ public static class Angler {
 
 	public static void TapCatch () { Game.Tap(185, 70, 20); }
 	public static void TapRelease () { Game.Tap(455, 70, 20); }
+
+	// Back at sea shows the select view; its buttons: 0 map select, 1 equipment, 2 close
+	public static void Select (int button) { Game.Tap(320, 630 - 150 * button, 80); }
+	public static void Leave () { Game.Key("Escape", 30); Select(0); }
+	public static void Equip () { Game.Key("Escape", 30); Select(1); }
+	public static string Popup { get { return Frames.Text("Popup(Clone)/PopupMessage/Message"); } }
 }
 
 public class FishingTests : GameTest {
@@ -73,7 +79,7 @@ public class FishingTests : GameTest {
 				Assert.Equal(0.4f, a.volume);
 				Assert.True(Vector3.Distance(Angler.LureModel.position, Angler.Tip.position) < 0.001f);
 			}
-			Game.Key("Escape", 30);
+			Angler.Leave();
 		}
 		Assert.True(Achievement.Reached(ACHIEVEMENT.TRAVEL_MODE));
 	}
@@ -155,20 +161,59 @@ public class FishingTests : GameTest {
 		Assert.DoesNotContain("UI_Catch", Game.Show("UI_"));
 	}
 
-	// ---- 6. Back ----
+	// ---- 6. Back: the select view ----
 
 	[Fact]
-	public void EscapeReturnsToMapSelectWithThePlayerSaved () {
+	public void BackAtSeaShowsTheSelectViewWhoseMapSelectReturnsWithThePlayerSaved () {
 		Angler.Start();
-		Angler.Chance(OnlyE);
-		Angler.Bite();		// wears the rod
-		GameData.Instance().UsePeromon = true;
+		Player.Instance().GetSelectRodData().CurDuration = 42;
 		Game.Key("Escape", 30);
+		Assert.Equal(GameState._State.state_PopuMsg, Angler.State);
+		Assert.Contains("MapSelectPopup/EquipButton", Game.Show("SelectUI"));
+		Game.Key("Escape", 30);		// closes it
+		Assert.Equal(GameState._State.state_Idle, Angler.State);
+		Assert.Equal("", Game.Show("SelectUI"));
+		Angler.Leave();
 		Assert.Equal(2, Application.loadedLevel);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(MapSelectManager)));
-		Assert.False(GameData.Instance().UsePeromon);
 		GlobalData.Instance().fileIO.DataLoad();
-		Assert.Equal(99f, Player.Instance().GetSelectRodData().CurDuration);
+		Assert.Equal(42f, Player.Instance().GetSelectRodData().CurDuration);
+	}
+
+	// ---- 7. The equipment frame at sea ----
+
+	[Fact]
+	public void APheromonePillIsUsedAtSeaUntilTheReturnToMapSelect () {
+		Angler.Start();
+		Player.Instance().AddItem(7, 2);
+		Angler.Equip();
+		Frames.Tab(3);
+		Frames.Next();
+		Frames.Centre();
+		Assert.Equal("Use a pheromone pill?", Angler.Popup);
+		Frames.Yes(1);
+		Assert.Equal(1, Player.Instance().GetItemData(1).Quantity);
+		Assert.True(GameData.Instance().UsePeromon);
+		Angler.Leave();		// Back closes the frame, the select view returns
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.False(GameData.Instance().UsePeromon);
+	}
+
+	[Fact]
+	public void ALureChangedAtSeaHangsAtTheRodTipAndIsCastNext () {
+		Angler.Start();
+		Angler.Equip();
+		Frames.Tab(2);
+		Frames.Next();
+		Frames.Centre();		// the Silver Spoon
+		Game.Key("Escape", 30);
+		Angler.Select(2);
+		Assert.Equal(GameState._State.state_Idle, Angler.State);
+		Assert.Equal(1, Angler.LureModel.GetComponent<LureData>().id);
+		Assert.True(Vector3.Distance(Angler.LureModel.position, Angler.Tip.position) < 0.001f);
+		Angler.Cast();
+		Assert.Equal(1, Angler.LureModel.GetComponent<LureData>().id);
+		Assert.Equal(1, GameData.Instance().GetLureData().id);
 	}
 
 	// ---- rules: cast ----
@@ -187,8 +232,10 @@ public class FishingTests : GameTest {
 		Angler.Start();
 		Player.Instance().GetSelectRodData().CurDuration = 0.5f;
 		Angler.Cast();
-		Assert.Equal(GameState._State.state_Idle, Angler.State);
+		Assert.Equal("Your rod is broken.\\nRepair it first.", Angler.Popup);
 		Assert.True(Vector3.Distance(Angler.LureModel.position, Angler.Tip.position) < 0.001f);
+		Frames.Ok(2);
+		Assert.Equal(GameState._State.state_Idle, Angler.State);
 	}
 
 	// ---- rules: bite ----
@@ -243,6 +290,21 @@ public class FishingTests : GameTest {
 		Assert.Equal(GameState._State.state_Idle, Angler.State);
 		Assert.Equal(0, p.GetTotalFishCount());
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(LureData)));
+	}
+
+	[Fact]
+	public void ABrokenLineCostsALureAndWithNoneLeftTheCastIsRefused () {
+		Angler.Start();
+		Player p = Player.Instance();
+		p.RemoveLure(0, 19);
+		Angler.Chance(OnlyC);
+		Angler.Bite();
+		Angler.Reel(() => false, 5, 2);		// the line breaks
+		Assert.Equal(1, p.GetLureCount());		// the last Red Spoon is gone
+		Angler.TapCatch();
+		Angler.Cast();
+		Assert.Equal(GameState._State.state_PopuMsg, Angler.State);
+		Assert.Equal("You have no lure equipped.\\nEquip a lure first.", Angler.Popup);
 	}
 
 	// ---- rules: catch ----
