@@ -242,14 +242,11 @@ public class FishingTests : GameTest {
 	[Fact]
 	public void OnlyFishOfTheTiersTheLureHasAChanceForBite () {
 		Angler.Start();
-		Angler.Chance(OnlyC);
+		Angler.Chance(OnlyE);
 		for (int i = 0; i < 3; i++) {
 			Angler.Bite();
-			// a tier C fish of map 0 (power 33-34) takes 3 * 33 / 10 a second from the bamboo rod
-			float d = Angler.Distance;
-			Engine.Run(25);
-			Assert.True(Angler.Distance - d > 4.5f);
-			Angler.Reel(() => false, 5, 2);		// it breaks the line
+			Angler.ReelUntil(GameState._State.state_Result);
+			Assert.Equal(0, Angler.Holder.GetComponent<lureControl>().fishManager.GetComponentInChildren<FishData>().level);
 			Angler.TapRelease();
 		}
 	}

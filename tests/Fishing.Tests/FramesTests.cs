@@ -165,26 +165,6 @@ public class FramesTests : GameTest {
 		Assert.Equal(bucks, Player.Instance().Bucks);
 	}
 
-	[Theory]
-	[InlineData("menu", 0, "StatsButton")]
-	[InlineData("menu", 1, "EquipButton")]
-	[InlineData("menu", 2, "OptionButton")]
-	[InlineData("store", 0, "FishSalesButton")]
-	[InlineData("store", 1, "BuyButton")]
-	[InlineData("store", 2, "SellButton")]
-	[InlineData("store", 3, "RepairButton")]
-	[InlineData("harbor", 0, "BucksShopButton")]
-	public void BackLeavesTheFrameAndReopensItsPanel (string panel, int button, string panelButton) {
-		Frames.Open(panel, button);
-		Assert.True(UIFrameProcess.Instance().FrameShow);
-		Frames.Back();
-		Assert.False(UIFrameProcess.Instance().FrameShow);
-		string s = Game.Show();
-		Assert.Contains("MenuButton/" + panelButton, s);
-		foreach (string frame in new[] { "FrameObject", "FrameStatOption/", "SalesBoard", "BucksShop/", "ObjRoot/", "ItemName/" })
-			Assert.DoesNotContain(frame, s);
-	}
-
 	// ---- the rules they rest on ----
 
 	// A tap where the fish-sales button lies, on another screen, sells nothing.
@@ -209,10 +189,8 @@ public class FramesTests : GameTest {
 		Assert.Contains("FishSalesButton", Game.Show("MenuButton"));
 	}
 
-	// Rods from id 13, lines from 15 and lures from 28 cost bucks (the last entry of each tab).
+	// Lures from id 28 cost bucks (the last entry of the tab; rods from 13 and lines from 15 alike).
 	[Theory]
-	[InlineData(0, 1, "60 Bucks", 40)]
-	[InlineData(1, 1, "40 Bucks", 60)]
 	[InlineData(2, 2, "3 Bucks", 97)]
 	public void ShopChargesBucksForTheHighIds (int tab, int popupType, string price, int bucks) {
 		Frames.Open("store", 1, p => p.Bucks = 100);

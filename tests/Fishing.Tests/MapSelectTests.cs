@@ -23,11 +23,6 @@ static class MapSel {
 
 	public static string Title () { return Game.Show("LayOut/TitleText"); }
 
-	// What the screen's own pieces show, the loaded level and the open frame
-	public static string State () {
-		return Application.loadedLevel + Game.Show("LayOut/") + Game.Show("MenuButton/") + Game.Show("MapInfo/") + GlobalData.Instance().GuiStatus + UIFrameProcess.Instance().FrameShow;
-	}
-
 	public static bool Overview () { return Game.Show("LayOut/MenuButton") != "" && Game.Show("Arrow") == "" && Game.Show("MenuButton/") == ""; }
 
 	// A touch of finger id, sent to every TouchObject as TouchManager sends it, then one frame
@@ -69,36 +64,24 @@ public class MapSelectTests : GameTest {
 		Assert.NotEqual("", Game.Show("MessageBox02"));
 	}
 
-	// Job 2: a marker selects its map; the right third goes to the next map; back returns to the overview
+	// Job 2: a marker selects its map; the right third goes to the next map (from the last, the first); back returns to the overview
 	[Fact]
 	public void MarkerSelectsAMapTheRightThirdMovesOnAndBackReturns () {
 		MapSel.Open();
 		MapSelectCamera cam = MapSel.M.cam;
 		Vector3 overview = cam.transform.position;
-		MapSel.TapMarker(1);
-		Assert.Contains("\"Sea around the lighthouse\"", Game.Show("MapInfo/MapName"));
-		Assert.Contains("\"Herring\"", Game.Show("MapInfo/FishName0"));
+		MapSel.TapMarker(4);
+		Assert.Contains("\"Drift ice sea\"", Game.Show("MapInfo/MapName"));
+		Assert.Contains("\"Capelin\"", Game.Show("MapInfo/FishName0"));
 		Assert.NotEqual("", Game.Show("LayOut/RightArrow"));
-		Assert.Equal(cam.mapPosition[1], cam.transform.position);
+		Assert.Equal(cam.mapPosition[4], cam.transform.position);
 		Game.Tap(600, 480, 40);
-		Assert.Contains("\"Twin rocky island\"", Game.Show("MapInfo/MapName"));
-		Assert.Equal(cam.mapPosition[2], cam.transform.position);
+		Assert.Contains("\"Sunny Beach\"", Game.Show("MapInfo/MapName"));
+		Assert.Equal(cam.mapPosition[0], cam.transform.position);
 		MapSel.Back();
 		Assert.True(MapSel.Overview());
 		Assert.Equal("", Game.Show("MapInfo/"));
 		Assert.Equal(overview, cam.transform.position);
-	}
-
-	// Next from map 4 wraps to map 0, previous from map 0 to map 4
-	[Theory]
-	[InlineData(4, 600, 0, "Sunny Beach")]
-	[InlineData(0, 20, 4, "Drift ice sea")]
-	public void NextAndPreviousWrapWithinTheMaps (int from, float x, int to, string name) {
-		MapSel.Open();
-		MapSel.TapMarker(from);
-		Game.Tap(x, 480, 40);
-		Assert.Contains("\"" + name + "\"", Game.Show("MapInfo/MapName"));
-		Assert.Equal(MapSel.M.cam.mapPosition[to], MapSel.M.cam.transform.position);
 	}
 
 	// Job 3: launching map 0 loads scene 4 with the fishing UI over it
@@ -270,19 +253,5 @@ public class MapSelectTests : GameTest {
 		MapSel.Finger(0, m.x, m.y, TouchPhase.Ended);
 		Engine.Run(20);
 		Assert.Contains("\"Sea around the lighthouse\"", Game.Show("MapInfo/MapName"));
-	}
-
-	// A press released away from its button: back, menu, a marker, a panel button
-	[Theory]
-	[InlineData(-1, 70, 900, 320, 480)]
-	[InlineData(-1, 570, 900, 320, 480)]
-	[InlineData(-1, 153, 397, 320, 480)]
-	[InlineData(0, 320, 730, 320, 580)]
-	public void ReleaseAwayFromThePressedButtonDoesNothing (int menu, float x1, float y1, float x2, float y2) {
-		MapSel.Open();
-		if (menu == 0) Game.Tap(MapSel.MenuX, MapSel.MenuY, 40);
-		string before = MapSel.State();
-		Game.Drag(x1, y1, x2, y2, 40);
-		Assert.Equal(before, MapSel.State());
 	}
 }

@@ -131,9 +131,10 @@ public class TitleTests : GameTest {
 		Assert.True(TitleSteps.MenuIn());
 	}
 
-	// The lock mark is the sale lock (a fish kept when the tank is sold), as UISalesManager and Player read it
+	// The lock mark is the sale lock (a fish kept when the tank is sold), as UISalesManager and Player read it;
+	// tapping it toggles the lock, which is saved. The arrows wrap around.
 	[Fact]
-	public void FishCollectionPagesTheKeptFishThenBackRemovesIt () {
+	public void FishCollectionPagesTheKeptFishLocksThemThenBackRemovesIt () {
 		TitleSteps.WithFish(0, 1.5f, false, 2, 4f, true, 5, 3f, false);
 		TitleSteps.Tap(TitleSteps.FishNet, 40);
 		Assert.Equal(3, Player.Instance().GetTotalFishCount());	// the sell button under it stays asleep
@@ -145,12 +146,20 @@ public class TitleTests : GameTest {
 		Assert.Equal("Goby", TitleSteps.Text("FishName"));
 		Assert.Contains("sprite", Game.Show("fishLock"));
 		TitleSteps.Tap(-266, 0);
+		TitleSteps.Tap(-266, 0);
+		Assert.Equal("3 / 3", TitleSteps.Text("FishCount"));
+		TitleSteps.Tap(205, -125);
+		Assert.True(Player.Instance().GetFish(2).locked);
+		Assert.Contains("sprite", Game.Show("fishLock"));
+		TitleSteps.Tap(266, 0);
 		Assert.Equal("1 / 3", TitleSteps.Text("FishCount"));
 		Assert.Equal("FishNetBackEn", TitleSteps.Mat("FishNetBack"));
 		Assert.Equal("MenuNameEn", TitleSteps.Obj("MenuName0").renderer.sharedMaterial.mainTexture.name);
 		TitleSteps.Tap(TitleSteps.Back, 60);
 		Assert.Null(Object.FindObjectOfType(typeof(FishNetManager)));
 		Assert.True(TitleSteps.MenuIn());
+		TitleSteps.Boot();
+		Assert.True(Player.Instance().GetFish(2).locked);
 	}
 
 	[Fact]
@@ -264,21 +273,6 @@ public class TitleTests : GameTest {
 		for (int i = 0; i < 3; i++) TitleSteps.Drag(630, 0);
 		Game.Drag(630, 480, 0, 480, 2);
 		Assert.Equal(-1920, TitleSteps.X("HowTo"));
-	}
-
-	[Fact]
-	public void FishLockTogglesAndTheArrowsWrapAround () {
-		TitleSteps.WithFish(0, 1.5f, false, 5, 3f, false);
-		TitleSteps.Tap(TitleSteps.FishNet, 40);
-		TitleSteps.Tap(-266, 0);
-		Assert.Equal("2 / 2", TitleSteps.Text("FishCount"));
-		TitleSteps.Tap(205, -125);
-		Assert.True(Player.Instance().GetFish(1).locked);
-		Assert.Contains("sprite", Game.Show("fishLock"));
-		TitleSteps.Tap(266, 0);
-		Assert.Equal("1 / 2", TitleSteps.Text("FishCount"));
-		TitleSteps.Boot();
-		Assert.True(Player.Instance().GetFish(1).locked);
 	}
 
 	[Fact]

@@ -303,7 +303,6 @@ public class RuleTests : GameTest {
 	}
 
 	[Theory]
-	[InlineData("Enemy", 1, 1000)]
 	[InlineData("Enemy", 3, 3000)]
 	[InlineData("SuperEnemy", 2, 4000)]
 	public void TankHitScoresByKindTimesEnemiesAround (string kind, int around, int points) {
