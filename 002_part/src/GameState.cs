@@ -6,7 +6,8 @@ using System.Collections;
 /// (Lure), turning a finger clockwise around the reel brings it in; a bite starts the Battle,
 /// which ends in Catch and Result (the catch/release popup) or Failed (the line broke). A lure
 /// reeled in without a bite comes back (Vain) to Idle. Escape while idle shows the select view
-/// (PopuMsg), which returns to map select, opens the equipment frame or closes.
+/// (PopuMsg), which returns to map select, opens the equipment frame or closes; in the other
+/// states but a message popup, Escape returns to map select.
 /// </summary>
 public class GameState : MonoBehaviour {
 	public enum _State {
@@ -327,7 +328,8 @@ public class GameState : MonoBehaviour {
 
 	/// <summary>
 	/// Escape: idle shows the select view, which it hides again; it closes a shown equipment frame,
-	/// then hangs a newly selected lure and shows the select view.
+	/// then hangs a newly selected lure and shows the select view. Elsewhere, but over a message
+	/// popup, it returns to map select.
 	/// </summary>
 	void Back() {
 		UIFrameProcess frame = UIFrameProcess.Instance();
@@ -345,6 +347,9 @@ public class GameState : MonoBehaviour {
 		}
 		else if(state == _State.state_PopuMsg && popupMsg == null) {
 			SelectView(false);
+		}
+		else if(state != _State.state_PopuMsg) {
+			GoBack();
 		}
 	}
 
