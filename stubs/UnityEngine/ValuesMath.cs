@@ -63,34 +63,32 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> data;
+		static Dictionary<string, int> data;
 		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
-		static Dictionary<string, object> D
+		static Dictionary<string, int> D
 		{
 			get
 			{
 				if (data != null) return data;
-				data = new Dictionary<string, object>();
+				data = new Dictionary<string, int>();
 				if (File.Exists(FilePath))
 					foreach (var line in File.ReadAllLines(FilePath))
 					{
-						var p = line.Split('\t'); if (p.Length != 3) continue;
-						string k = Uri.UnescapeDataString(p[0]), v = Uri.UnescapeDataString(p[2]);
-						data[k] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+						var p = line.Split('\t'); if (p.Length != 2) continue;
+						data[Uri.UnescapeDataString(p[0])] = int.Parse(p[1], CultureInfo.InvariantCulture);
 					}
 				return data;
 			}
 		}
 		internal static void Reload() => data = null;
-		static void Set(string key, object v) { D[key] = v; Save(); }
-		public static void SetInt(string key, int v) => Set(key, v);
-		public static int GetInt(string key, int def = 0) => D.TryGetValue(key, out var v) && v is int i ? i : def;
+		public static void SetInt(string key, int v) { D[key] = v; Save(); }
+		public static int GetInt(string key, int def = 0) => D.TryGetValue(key, out var v) ? v : def;
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			var lines = new List<string>();
 			foreach (var kv in D)
-				lines.Add(Uri.EscapeDataString(kv.Key) + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
+				lines.Add(Uri.EscapeDataString(kv.Key) + "\t" + kv.Value.ToString(CultureInfo.InvariantCulture));
 			File.WriteAllLines(FilePath, lines);
 		}
 	}
