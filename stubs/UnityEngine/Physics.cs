@@ -163,6 +163,7 @@ namespace UnityEngine.StandIn
 		public static void Step()
 		{
 			var cols = Colliders();
+			var owners = cols.ConvertAll(c => c.attachedRigidbody);
 			// Motion.
 			foreach (var go in Engine.Objects)
 			{
@@ -187,17 +188,22 @@ namespace UnityEngine.StandIn
 			}
 			// A body is pushed out of another object's solid collider along the shallowest axis,
 			// keeping a hair of overlap so that it stays in contact.
-			foreach (var a in cols)
+			for (int i = 0; i < cols.Count; i++)
 			{
-				Rigidbody rb = a.attachedRigidbody;
+				Collider a = cols[i]; Rigidbody rb = owners[i];
 				if (rb == null || rb.isKinematic || !rb.detectCollisions || a.isTrigger) continue;
-				foreach (var b in cols)
+				Bounds box = a.bounds;
+				for (int j = 0; j < cols.Count; j++)
 				{
-					if (b.isTrigger || ReferenceEquals(b.attachedRigidbody, rb) || ignored.Contains((a, b)) || !a.bounds.Intersects(b.bounds)) continue;
-					int axis = Overlap(a.bounds, b.bounds, out Vector3 lo, out Vector3 hi, out float side);
+					Collider b = cols[j];
+					if (b.isTrigger || ReferenceEquals(owners[j], rb) || ignored.Contains((a, b))) continue;
+					Bounds other = b.bounds;
+					if (!box.Intersects(other)) continue;
+					int axis = Overlap(box, other, out Vector3 lo, out Vector3 hi, out float side);
 					Vector3 shift = Vector3.zero;
 					shift[axis] = Math.Max(0, hi[axis] - lo[axis] - 0.01f) * side;
 					rb.transform.position += shift;
+					box.center += shift;
 				}
 			}
 			// Joints hold their connected body, after every body has moved.
@@ -216,7 +222,7 @@ namespace UnityEngine.StandIn
 			var now = new Dictionary<(Collider, Collider), bool>(new PairEq());
 			var events = new List<(string, Collider, Collider)>();
 			var boxes = new Bounds[cols.Count]; var bodies = new Rigidbody[cols.Count];
-			for (int i = 0; i < cols.Count; i++) { boxes[i] = cols[i].bounds; bodies[i] = cols[i].attachedRigidbody; if (bodies[i] != null && !bodies[i].detectCollisions) bodies[i] = null; }
+			for (int i = 0; i < cols.Count; i++) { boxes[i] = cols[i].bounds; bodies[i] = owners[i]; if (bodies[i] != null && !bodies[i].detectCollisions) bodies[i] = null; }
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
 				{
