@@ -234,7 +234,7 @@ public class PlayerMove : MonoBehaviour
 		
 		// Any joystick button 0 through 9 fires, besides the Fire button.
 		if (Input.anyKeyDown)
-			for (var key = (int)KeyCode.JoystickButton0; key <= (int)KeyCode.Joystick1Button9; key++)
+			for (var key = (int)KeyCode.JoystickButton0; key <= (int)KeyCode.JoystickButton9; key++)
 				if (Input.GetKeyDown((KeyCode)key))
 				{
 					weaponKeyDown = true;

@@ -93,6 +93,7 @@ public class SaucerControl : MonoBehaviour {
 		
 		if ((myTransform.position - Manager.playerTransform.position).sqrMagnitude > destroyDistance) {	// Too far from player
 			StartCoroutine(DestroySelf(false));
+			return;
 		}
 		
 		var position = myTransform.position;
@@ -129,6 +130,7 @@ public class SaucerControl : MonoBehaviour {
 	}
 	
 	IEnumerator DestroySelf (bool immediate) {
+		isDestroyed = true;	// Update then skips the saucer, so it neither starts this again nor lifts the saucer back up
 		// Moving it down rather than destroying it keeps the sound playing until removal.
 		myTransform.Translate(Vector3.up * -999);	// Move saucer out below ground so it's not visible during sound playback
 		if (!immediate) yield return new WaitForSeconds(0.1f);	// 0.1 sec delay if not immediate (for collision with shell to triger explosion before saucer disappears)

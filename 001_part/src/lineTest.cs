@@ -38,6 +38,7 @@ public class lineTest : MonoBehaviour {
 			var spline = new VectorPoints ("Spline", new Vector3[segments+1], null, 2f);
 			Vector.MakeSplineInLine (spline, points, segments, loop);
 			Vector.DrawPoints (spline);
+			splinePoints = spline;
 		}
 		else {
 			line = new VectorLine ("Spline", new Vector3[segments+1], null, 2f, LineType.Continuous);
@@ -61,8 +62,14 @@ public class lineTest : MonoBehaviour {
 			points[i] = sphereTrans[i].position;
 		}
 		
-		// The spline is rewritten into the same VectorLine that Start created.
-		Vector.MakeSplineInLine ((VectorLine)line, points, segments, loop);
-		Vector.DrawLine3D ((VectorLine)line);
+		// The spline is rewritten into the same VectorPoints or VectorLine that Start created.
+		if (usePoints) {
+			Vector.MakeSplineInLine ((VectorPoints)splinePoints, points, segments, loop);
+			Vector.DrawPoints ((VectorPoints)splinePoints);
+		}
+		else {
+			Vector.MakeSplineInLine ((VectorLine)line, points, segments, loop);
+			Vector.DrawLine3D ((VectorLine)line);
+		}
 	}
 }

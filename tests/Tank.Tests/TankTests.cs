@@ -241,6 +241,14 @@ public class JobTests : GameTest {
 		Engine.Step();
 		Assert.Equal(sphere.position, spline.points3[0]);
 		Assert.True(Vector3.Distance(sphere.position, spline.points3[250]) < 0.001f);
+
+		// With points instead of a line, the points spline follows the spheres too
+		var test = (lineTest)Object.FindObjectOfType(typeof(lineTest));
+		test.usePoints = true;
+		test.Start();
+		sphere.position = new Vector3(-2, 4, 0);
+		Engine.Step();
+		Assert.Equal(sphere.position, ((VectorPoints)test.splinePoints).points3[0]);
 	}
 }
 
