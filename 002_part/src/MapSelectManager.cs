@@ -347,6 +347,7 @@ public class MapSelectManager : MonoBehaviour
 		TouchManager.TouchPoint(ref v.x, ref v.y, true);
 		if (touch.phase == TouchPhase.Began) {
 			fingerId = touch.fingerId;
+			menuSelect = -1;
 			if (v.x > -180 && v.x < 180) {
 				if (v.y > 200 && v.y < 300) {
 					menuButton.ButtonSelect(0, true);
@@ -555,13 +556,11 @@ public class MapSelectManager : MonoBehaviour
 				}
 			}
 			int index = Player.Instance().FindItem(11);
-			// A result of 0 is treated the same as not found, so an item in slot 0 is never
-			// consumed.
-			if (index > 0) {
+			if (index >= 0) {
 				Player.Instance().RemoveItem(index, 1);
 			} else {
 				index = Player.Instance().FindItem(group);
-				if (index > 0) {
+				if (index >= 0) {
 					Player.Instance().RemoveItem(index, 1);
 				} else {
 					GameObject popup = Instantiate(popupPrefab) as GameObject;
@@ -791,7 +790,7 @@ public class MapSelectManager : MonoBehaviour
 	}
 	
 	public void SetSoundVolume() {
-		audio.volume = GlobalData.Instance().option.musicVolume;
+		backMusic.volume = GlobalData.Instance().option.musicVolume;
 	}
 	
 	void 

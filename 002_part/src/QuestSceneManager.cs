@@ -138,6 +138,7 @@ public class QuestSceneManager : MonoBehaviour
 			return false;
 		}
 
+		DestroyOfferedQuests();
 		foreach( GameObject quest in availableQuest ) {
 			Destroy( quest );
 		}
@@ -157,6 +158,7 @@ public class QuestSceneManager : MonoBehaviour
 	/// </summary>
 	public void SetQuestList()
 	{
+		DestroyOfferedQuests();
 		int count = Player.Instance().GetQuestCount();
 		if( count > 0 ) {
 			for( int i = 0; i < count; ++i ) {
@@ -324,6 +326,16 @@ public class QuestSceneManager : MonoBehaviour
 		}
 	}
 
+	// Destroys the offered quests placed straight from the first three ids, which no pool holds.
+	void DestroyOfferedQuests()
+	{
+		for( int i = 0; i < 3; ++i ) {
+			if( questList[i] != null && !questList[i].Progressed && !availableQuest.Contains( questList[i].gameObject ) ) {
+				Destroy( questList[i].gameObject );
+			}
+		}
+	}
+
 	void TouchBegin( Touch touch )
 	{
 		// A second touch is ignored while one is already being tracked.
@@ -354,11 +366,12 @@ public class QuestSceneManager : MonoBehaviour
 	{
 		if( bMsgPopup || bPopupMsg ) return;
 
-		if( bTouched ) {
+		if( bTouched && touch.fingerId == fingerId ) {
 			Vector2 pos = touch.position;
 			TouchManager.TouchPoint( ref pos.x, ref pos.y, false );
-			// Vertical drag is scaled by 0.1; a 50-pixel drag moves the view 5 units.
+			// Vertical drag since the last move is scaled by 0.1; a 50-pixel drag moves the view 5 units.
 			scrollDelta = ( pos.y - touchPos.y ) * 0.1f;
+			touchPos = pos;
 
 			vSbarValue += scrollDelta;
 
@@ -485,6 +498,7 @@ public class QuestSceneManager : MonoBehaviour
 				}
 			}
 
+			bMoveboard = false;
 			bTouched = false;
 		}
 	}

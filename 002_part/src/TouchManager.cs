@@ -43,7 +43,7 @@ public class TouchManager : MonoBehaviour {
 						
 					eachObj.SendMessage("TouchMoved", touch, SendMessageOptions.DontRequireReceiver);
 				}
-			}else if(touch.phase == TouchPhase.Ended){
+			}else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled){
 				foreach(GameObject eachObj in tchObj)
 				{
 					if(eachObj == null)

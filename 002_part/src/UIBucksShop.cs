@@ -359,9 +359,10 @@ public class UIBucksShop : MonoBehaviour
 		bucksDollar[3].hidden = false;
 		
 		moveStartTime = 0.0f;
-		// Array.Initialize does not zero a float array, so the velocities left over from the
-		// previous move carry into this one.
-		fVelocity.Initialize();
+		// The velocities left over from the previous move are cleared, and a slide-out still
+		// running is dropped.
+		System.Array.Clear( fVelocity, 0, fVelocity.Length );
+		bMoveOut = false;
 		bMoveIn = true;		
 	}
 	
@@ -374,7 +375,7 @@ public class UIBucksShop : MonoBehaviour
 			return false;
 		
 		moveStartTime = 0.0f;
-		fVelocity.Initialize();
+		System.Array.Clear( fVelocity, 0, fVelocity.Length );
 		bMoveOut = true;	
 		return true;
 	}	

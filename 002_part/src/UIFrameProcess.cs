@@ -762,6 +762,7 @@ public class UIFrameProcess : MonoBehaviour {
 		if(bCoinCount) {
 			bCoinCount = false;
 			if(!bucksCount) {	// 코인
+				Player.Instance().Coins = coinTarget;
 				print(Player.Instance().Coins);
 				Achievement.CheckAchievement((int)Achievement._ACHIEVEMENT.Coin, Player.Instance().Coins);
 			} else {			// 판테온
@@ -2664,10 +2665,10 @@ public class UIFrameProcess : MonoBehaviour {
 
 				// Coin items are checked against the coin price. Items above id 3 are checked
 				// against the premium price. The tank is disabled at level 4 or higher, or when
-				// the next level costs less than the stored bucks.
+				// the bucks left fall short of the next level's cost.
 				if((itemData.id < 3 && coinTarget < itemData.coins) ||								// 수면용품 계산 (코인)
 					(itemData.id > 3 && coinTarget < itemData.bucks) ||								// 복주머니, 퍼어몬 알약 등 계산 (판테온)
-					(itemData.id == 3 && (p.fishTankLevel >= 4 || itemData.levelCost[p.fishTankLevel+1] < itemData.bucks))) {	// 어항 계산
+					(itemData.id == 3 && (p.fishTankLevel >= 4 || coinTarget < itemData.levelCost[p.fishTankLevel+1]))) {	// 어항 계산
 					frameObject.ItemDisable(true, false);
 					bItemDisable = true;
 

@@ -88,7 +88,7 @@ public class UIMenuButton : MonoBehaviour
 
 	public void ButtonSelect(int index, bool pressed)
 	{
-		if(index < buttons.Length)
+		if(index >= 0 && index < buttons.Length)
 			UILayOut.Press(buttons[index], pressed);
 	}
 }

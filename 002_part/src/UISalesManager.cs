@@ -101,7 +101,7 @@ public class UISalesManager : MonoBehaviour
 	
 	private void TouchEnded(Touch touch)
 	{
-		if(!bTouched || bSales)	return;
+		if(!bTouched || bSales || touch.fingerId != fingerId)	return;
 		
 		if(salesObject.CheckButtonTouch(touch.position))
 		{	

@@ -269,9 +269,8 @@ public class UITitleSprite : MonoBehaviour
 		bStart = true;
 		if(bEnded)	bEnded = false;
 		
-		// Array.Initialize does not set float elements to zero, so the old SmoothDamp velocities
-		// carry over into the new animation.
-		velocity.Initialize();
+		// The old SmoothDamp velocities are cleared, so the new animation starts from rest.
+		System.Array.Clear(velocity, 0, velocity.Length);
 		
 		Vector3 pos = renmenexZoneIcon.position;
 		pos.y = 700.0f;
@@ -292,7 +291,7 @@ public class UITitleSprite : MonoBehaviour
 		color.a = 0.0f;
 		backPlane.renderer.material.color = color;
 	
-		velocity.Initialize();	
+		System.Array.Clear(velocity, 0, velocity.Length);	
 		
 		rightText.hidden = true;
 	}
@@ -300,9 +299,8 @@ public class UITitleSprite : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// The flag is cleared once the title text is within 1 unit of its target at 272. After
-		// that, all the other pieces stop moving wherever they are, so the slower ones can end up
-		// short of their targets.
+		// The flag is cleared once the title text is within 1 unit of its target at 272 and the
+		// slowest piece, the last button, within 1 unit of its target at 103.
 		if(bStart)
 		{		
 			Vector3 pos;
@@ -312,7 +310,7 @@ public class UITitleSprite : MonoBehaviour
 			titleText.clientTransform.position = pos;
 			
 			// Turning the back plane off here also cuts short its fade toward 0 alpha.
-			if(pos.y < 273.0f)	
+			if(pos.y < 273.0f && menuButton[3].clientTransform.position.x < 104.0f)	
 			{
 				bStart = false;
 				backPlane.active = false;

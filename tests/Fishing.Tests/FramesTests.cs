@@ -205,7 +205,7 @@ public class FramesTests : GameTest {
 		Assert.Equal(tab == 2 ? 3 : 2, owned[tab]);
 	}
 
-	// The free version charges a ticket's coins, the paid one its coinFree (100 of 150).
+	// The free version charges a ticket's coins, the paid one its coinFree (100 of 150); a tab switch mid-count charges it all.
 	[Theory]
 	[InlineData(true, 700)]
 	[InlineData(false, 800)]
@@ -219,6 +219,10 @@ public class FramesTests : GameTest {
 		Frames.Yes(2, 100);
 		Assert.Equal(coins, P.Coins);
 		Assert.Equal(2, P.GetItemData(P.FindItem(0)).Quantity);
+		Frames.Centre();
+		Frames.Yes(2, 2);
+		Frames.Tab(0);
+		Assert.Equal(coins - (1000 - coins) / 2, P.Coins);
 	}
 
 	[Fact]
@@ -363,11 +367,12 @@ public class FramesTests : GameTest {
 		Assert.Equal("", Game.Show("Popup(Clone)"));
 	}
 
-	// A coin bag adds its coins at once; the fish tank raises the tank level.
+	// A coin bag adds its coins at once; the fish tank raises the tank level. Neither can be bought again with the bucks left.
 	[Theory]
 	[InlineData(8, 5, 2100, 0)]
 	[InlineData(3, 20, 1000, 1)]
-	public void ShopItemsTakeEffectWhenBought (int item, int bucks, int coins, int tank) {
+	[InlineData(3, 50, 1000, 1, 30)]
+	public void ShopItemsTakeEffectWhenBought (int item, int bucks, int coins, int tank, int bucksLeft = 0) {
 		Frames.Open("store", 1, p => p.Bucks = bucks);
 		Frames.Tab(3);
 		for (int i = 0; i < item; i++) Frames.Next(15);
@@ -375,8 +380,9 @@ public class FramesTests : GameTest {
 		Frames.Centre();
 		Frames.Yes(2, 100);
 		Assert.Equal(coins, P.Coins);
-		Assert.Equal(0, P.Bucks);
+		Assert.Equal(bucksLeft, P.Bucks);
 		Assert.Equal(tank, P.fishTankLevel);
+		Assert.Contains("DisableMark", Game.Show("FrameObject"));
 	}
 
 	[Fact]

@@ -117,16 +117,18 @@ public class MapSelectTests : GameTest {
 		Assert.True(MapSel.Overview());
 	}
 
-	// Maps 1-4 use item 11 first, else the map's ticket (maps 1-2 item 0, 3 item 1, 4 item 2); without one the popup names the boat
+	// Maps 1-4 use item 11 first, else the map's ticket (maps 1-2 item 0, 3 item 1, 4 item 2), in any slot; without one the popup names the boat
 	[Theory]
+	[InlineData(1, new[] { 0 }, new[] { 1 }, null, true)]
 	[InlineData(2, new[] { 0, 11 }, new[] { 2, 1 }, null)]
 	[InlineData(3, new[] { 1 }, new[] { 1 }, null)]
 	[InlineData(1, new int[0], new int[0], "Sea Boat Ticket")]
 	[InlineData(3, new[] { 0 }, new[] { 2 }, "Luxury Boat Ticket")]
 	[InlineData(4, new[] { 1 }, new[] { 2 }, "Icebreaker Ticket")]
-	public void BoatMapsUseATicket (int map, int[] owned, int[] left, string boat) {
+	public void BoatMapsUseATicket (int map, int[] owned, int[] left, string boat, bool firstSlot = false) {
 		MapSel.Open();
 		Player p = Player.Instance();
+		if (firstSlot) p.RemoveItem(p.FindItem(3), 1);	// without the fish tank, the ticket takes slot 0
 		foreach (int id in owned) p.AddItem(id, 2);
 		MapSel.TapMarker(map);
 		Game.Tap(320, 480, 60);

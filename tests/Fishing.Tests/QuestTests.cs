@@ -76,6 +76,16 @@ public class QuestTests : GameTest {
 		Engine.Run(40);
 		Assert.Equal(0, q.boardProcess.transform.position.y);
 		Assert.False(q.questInfoRoot.active);
+
+		// Each move of a drag scrolls by its own distance
+		Touch t = new Touch { position = new Vector2(30, 150) };
+		q.SendMessage("TouchBegin", t);
+		for (int y = 250; y <= 350; y += 100) {
+			t.position = new Vector2(30, y);
+			q.SendMessage("TouchMoved", t);
+		}
+		Assert.Equal(20, q.boardProcess.transform.position.y, 2);
+		q.SendMessage("TouchEnded", t);
 	}
 
 	// 2. The info popup of each goal kind: title, quest text, goal, reward, action; it scrolls and closes
@@ -100,6 +110,8 @@ public class QuestTests : GameTest {
 		Game.Tap(Board.CloseX, ButtonYAt0, 40);
 		Assert.False(q.questInfoRoot.active);
 		Assert.Equal(held >= 0 ? 1 : 0, Player.Instance().GetQuestCount());
+		Assert.Equal(160, q.boardProcess.transform.position.y, 0);
+		Game.Tap(30, 480, 40);		// a tap beside the boards, long after the drag, leaves the board where it is
 		Assert.Equal(160, q.boardProcess.transform.position.y, 0);
 	}
 	const float ButtonYAt0 = Board.ButtonY - 160;

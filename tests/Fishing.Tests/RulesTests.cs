@@ -112,7 +112,7 @@ public class RulesTests : GameTest {
 	public void ItemsOfOneIdShareAnEntryAndTheTankKeepsSlotZero () {
 		Game.Start();
 		Player p = Player.Instance();
-		Assert.Equal(0, p.FindItem(3));			// map select uses up only items found above slot 0
+		Assert.Equal(0, p.FindItem(3));			// the fish tank holds slot 0
 		Assert.Equal(-1, p.FindItem(0));
 		p.AddItem(0, 2);
 		p.AddItem(0, 1);
