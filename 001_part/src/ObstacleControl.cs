@@ -14,13 +14,11 @@ public class ObstacleControl : MonoBehaviour
 		BoxCollider boxCollider  = (BoxCollider)collider;
 		// Collider height and center are scaled by the shape's Y factor so collisions match the
 		// drawn shape; x and z stay as authored.
-		float size  = boxCollider.size.y * LineData.use.shapeSizeY[shapeNumber];
 		Vector3 boxSize = boxCollider.size;
-		boxSize.y = size;
+		boxSize.y = boxCollider.size.y * LineData.use.shapeSizeY[shapeNumber];
 		boxCollider.size = boxSize;
-		float center  = boxCollider.center.y * LineData.use.shapeSizeY[shapeNumber];
 		Vector3 boxCenter = boxCollider.center;
-		boxCenter.y = center;
+		boxCenter.y = boxCollider.center.y * LineData.use.shapeSizeY[shapeNumber];
 		boxCollider.center = boxCenter;
 	}
 }
