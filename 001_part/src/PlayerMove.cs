@@ -251,13 +251,11 @@ public class PlayerMove : MonoBehaviour
 	{
 		// Maps heading 0–360 linearly across the mountain offset so the backdrop scrolls with
 		// turning.
-		float x = MathS.SuperLerp(Screen.height * 0.85f, Screen.height * -4.26f, 0, 360, myTransform.eulerAngles.y);
 		Vector3 mountainPosition = mountainTransform.localPosition;
-		mountainPosition.x = x;
+		mountainPosition.x = MathS.SuperLerp(Screen.height * 0.85f, Screen.height * -4.26f, 0, 360, myTransform.eulerAngles.y);
 		mountainTransform.localPosition = mountainPosition;
-		float texX = MathS.SuperLerp(0.297f, -0.703f, 0, 360, myTransform.eulerAngles.y);
 		Vector3 volcanoPosition = Manager.use.volcano.transform.localPosition;
-		volcanoPosition.x = texX;
+		volcanoPosition.x = MathS.SuperLerp(0.297f, -0.703f, 0, 360, myTransform.eulerAngles.y);
 		Manager.use.volcano.transform.localPosition = volcanoPosition;
 	}
 	
