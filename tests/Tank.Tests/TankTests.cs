@@ -1,4 +1,4 @@
-// Tests of the tank game (001): each job through the scene as the example builds it, then the rules they rest on.
+// Tests of the tank game (001): each part of play through the scene as the example builds it, then the rules they rest on.
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -58,7 +58,7 @@ public abstract class GameTest : System.IDisposable {
 	public void Dispose () { Assert.Empty(Engine.Errors); }
 }
 
-public class JobTests : GameTest {
+public class PlayTests : GameTest {
 	[Fact]
 	public void LevelStartsWithFieldHudAndKeptHighScore () {
 		Game.Load(highScore: 4321);
