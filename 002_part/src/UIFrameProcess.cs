@@ -155,7 +155,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 		// Frame types below 6 are driven by their own sub-frames, so the carousel logic runs only
 		// for the equip, shop, sell and repair screens.
-		if(frameType < 6)
+		if(frameType < (int)_GuiStatus.GUI_INVENTORY)
 			return;
 
 		if(bCoinCount)
@@ -234,7 +234,7 @@ public class UIFrameProcess : MonoBehaviour {
 			// 팝업 처리
 			if(bPopup) {
 				// 수량 처리
-				if(frameType != 6) {
+				if(frameType != (int)_GuiStatus.GUI_INVENTORY) {
 					// Lures, and items with id below 3 or equal to 7, show the quantity stepper.
 					// Every other item is bought as a single unit.
 					if(selectTab == 2 || (selectTab == 3 && (selectItemId < 3 || selectItemId == 7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
