@@ -237,7 +237,7 @@ public class UIFrameProcess : MonoBehaviour {
 				if(frameType != (int)_GuiStatus.GUI_INVENTORY) {
 					// Lures, and items with id below 3 or equal to 7, show the quantity stepper.
 					// Every other item is bought as a single unit.
-					if(selectTab == 2 || (selectTab == 3 && (selectItemId < 3 || selectItemId == 7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
+					if(selectTab == (int)_SelectType.SelectType_Lure || (selectTab == (int)_SelectType.SelectType_Item && (selectItemId < 3 || selectItemId == 7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						int arrow = popupMsg.CheckArrowTouch(pos);
 						int max = 99;
 
@@ -246,7 +246,7 @@ public class UIFrameProcess : MonoBehaviour {
 							int money;
 							// Lure indexes above 27 and items with id 3 or higher are priced in
 							// premium currency, so their maximum comes from Bucks.
-							if(selectTab == 2 && itemIndex > 27 || (selectTab == 3 && selectItemId >= 3)) {
+							if(selectTab == (int)_SelectType.SelectType_Lure && itemIndex > 27 || (selectTab == (int)_SelectType.SelectType_Item && selectItemId >= 3)) {
 								money = Player.Instance().Bucks;
 							} else {
 								money = Player.Instance().Coins;
@@ -463,7 +463,7 @@ public class UIFrameProcess : MonoBehaviour {
 	// 화살표 모션
 	private void MoveNextUpdate() {
 		float fx = 0;
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			fx = rodPos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -501,7 +501,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			fx = linePos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -535,7 +535,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			fx = lurePos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -568,7 +568,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			fx = itemPos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -612,7 +612,7 @@ public class UIFrameProcess : MonoBehaviour {
 		float fx = 0;
 
 		Vector3 vNow = uiObject[0].transform.position;
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			fx = rodPos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -646,7 +646,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			fx = linePos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -678,7 +678,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			fx = lurePos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -711,7 +711,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			fx = itemPos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -755,8 +755,8 @@ public class UIFrameProcess : MonoBehaviour {
 		if(tab == selectTab || moveNext || movePrev) return false;
 
 		// 수리에서는 루어/기타아이템 선택불가, 판매에서는 기타아이템 선택불가
-		if((tab == 2 || tab == 3) && (frameType == (int)_GuiStatus.GUI_LEVELUP)) return false;
-		if(tab == 3 && (frameType == (int)_GuiStatus.GUI_SALES)) return false;
+		if((tab == (int)_SelectType.SelectType_Lure || tab == (int)_SelectType.SelectType_Item) && (frameType == (int)_GuiStatus.GUI_LEVELUP)) return false;
+		if(tab == (int)_SelectType.SelectType_Item && (frameType == (int)_GuiStatus.GUI_SALES)) return false;
 
 		// 코인카운트 도중이었다면
 		if(bCoinCount) {
@@ -784,7 +784,7 @@ public class UIFrameProcess : MonoBehaviour {
 		
 		switch(tab)
 		{
-		case 0:
+		case (int)_SelectType.SelectType_Rod:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryRodList(false);
@@ -805,7 +805,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 			break;
 		}
-		case 1:
+		case (int)_SelectType.SelectType_Line:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryLineList();
@@ -826,7 +826,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 			break;
 		}
-		case 2:
+		case (int)_SelectType.SelectType_Lure:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryLureList();
@@ -851,7 +851,7 @@ public class UIFrameProcess : MonoBehaviour {
             }
 			break;
 		}
-		case 3:
+		case (int)_SelectType.SelectType_Item:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryItemList();
@@ -1910,7 +1910,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 		itemIndex++;
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().rodObject.ObjectCount;
@@ -1927,7 +1927,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = rodPos[0].rotation;
 			
 			SetRodData(itemIndex);
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lineObject.ObjectCount;
@@ -1942,7 +1942,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = linePos[0].rotation;
 			
 			SetLineData(itemIndex);
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lureObject.ObjectCount;
@@ -1957,7 +1957,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = lurePos[0].rotation;
 			
 			SetLureData(itemIndex);
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().itemObject.ObjectCount;
@@ -2000,7 +2000,7 @@ public class UIFrameProcess : MonoBehaviour {
 		
 		itemIndex--;
 		
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().rodObject.ObjectCount;
@@ -2015,7 +2015,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = rodPos[0].rotation;
 			
 			SetRodData(itemIndex);
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lineObject.ObjectCount;
@@ -2030,7 +2030,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = linePos[0].rotation;
 			
 			SetLineData(itemIndex);
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lureObject.ObjectCount;
@@ -2045,7 +2045,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = lurePos[0].rotation;
 			
 			SetLureData(itemIndex);
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().itemObject.ObjectCount;
@@ -2078,7 +2078,7 @@ public class UIFrameProcess : MonoBehaviour {
 		// branch of the update methods. Without it, a second arrow tap or a close during a move
 		// would leave the slots out of step.
 		if(moveNext) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				uiObject[0].transform.position = rodPos[2].position;
 				uiObject[1].transform.position = rodPos[0].position;
 
@@ -2100,7 +2100,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetRodObject(Player.Instance().GetRodID(0), 1);
 					}
 				}
-			} else if(selectTab == 1) {
+			} else if(selectTab == (int)_SelectType.SelectType_Line) {
 				uiObject[0].transform.position = linePos[2].position;
 				uiObject[1].transform.position = linePos[0].position;
 
@@ -2122,7 +2122,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLineObject(Player.Instance().GetLineID(0), 1);
 					}
 				}
-			} else if(selectTab == 2) {
+			} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				uiObject[0].transform.position = lurePos[2].position;
 				uiObject[1].transform.position = lurePos[0].position;
 				
@@ -2144,7 +2144,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLureObject(Player.Instance().GetLureID(0), 1);
 					}
 				}
-			} else if(selectTab == 3) {
+			} else if(selectTab == (int)_SelectType.SelectType_Item) {
 				uiObject[0].transform.position = itemPos[2].position;
 				uiObject[1].transform.position = itemPos[0].position;
 
@@ -2172,7 +2172,7 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		}
 		if(movePrev) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				uiObject[0].transform.position = rodPos[1].position;
 				uiObject[2].transform.position = rodPos[0].position;
 				
@@ -2194,7 +2194,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetRodObject(Player.Instance().GetRodID(Player.Instance().GetRodCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 1) {
+			} else if(selectTab == (int)_SelectType.SelectType_Line) {
 				uiObject[0].transform.position = linePos[1].position;
 				uiObject[2].transform.position = linePos[0].position;
 				
@@ -2216,7 +2216,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLineObject(Player.Instance().GetLineID(Player.Instance().GetLineCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 2) {
+			} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				uiObject[0].transform.position = lurePos[1].position;
 				uiObject[2].transform.position = lurePos[0].position;
 				
@@ -2238,7 +2238,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLureObject(Player.Instance().GetLureID(Player.Instance().GetLureCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 3) {
+			} else if(selectTab == (int)_SelectType.SelectType_Item) {
 				uiObject[0].transform.position = itemPos[1].position;
 				uiObject[2].transform.position = itemPos[0].position;
 				
@@ -2276,7 +2276,7 @@ public class UIFrameProcess : MonoBehaviour {
 		if(frameType <= (int)_GuiStatus.GUI_INVENTORY) {
 			if(bItemDisable) {
 				// 루어를 선택했는데 루어가 없으면 아무 처리도 하지 않는다.
-				if(selectTab == 2 && Player.Instance().GetLureCount() <= 0)	return;
+				if(selectTab == (int)_SelectType.SelectType_Lure && Player.Instance().GetLureCount() <= 0)	return;
 
 				GameObject go = (GameObject)Instantiate(popupPrefab);
 				popupMsg = go.transform.GetChild(0).GetComponent<UIPopupMessage>();
@@ -2287,13 +2287,13 @@ public class UIFrameProcess : MonoBehaviour {
 				bPopup = true;
 			} else {
 				// 선택한 장비로 장착 변경
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					Player.Instance().SelectRod = itemIndex;
 					frameObject.SetEquipItem();
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					Player.Instance().SelectLine = itemIndex;
 					frameObject.SetEquipItem();
-				} else if(selectTab == 2) {
+				} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 					Player.Instance().SelectLure = itemIndex;
 					frameObject.SetEquipItem();
 				} else {
@@ -2344,10 +2344,10 @@ public class UIFrameProcess : MonoBehaviour {
 					if(bCoinCount)	return;
 
 					// 장착중인 낚시대나 낚시줄은 판매 불가
-					if(selectTab == 0) {
+					if(selectTab == (int)_SelectType.SelectType_Rod) {
                         if (itemIndex == Player.Instance().SelectRod)
                             return;
-					} else if(selectTab  == 1) {
+					} else if(selectTab  == (int)_SelectType.SelectType_Line) {
                         if (itemIndex == Player.Instance().SelectLine)
                             return;
 					}
@@ -2360,7 +2360,7 @@ public class UIFrameProcess : MonoBehaviour {
 					if(bCoinCount)	return;
 
 					// 기타 아이템시 정보 검색
-					if(selectTab == 3) {
+					if(selectTab == (int)_SelectType.SelectType_Item) {
 						GameObject go = GlobalData.Instance().itemObject.GetObject(itemIndex);
 						ItemData data = go.GetComponent<ItemData>();
 						Destroy(go);
@@ -2375,9 +2375,9 @@ public class UIFrameProcess : MonoBehaviour {
 				// 수량이 필요한 아이템은 수량 표시/조정 버튼을 만들어준다.
 				if(frameType == (int)_GuiStatus.GUI_SHOP) {
 					// 수량이 필요한지 검산
-					if(selectTab == 2 || selectTab == 3) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
+					if(selectTab == (int)_SelectType.SelectType_Lure || selectTab == (int)_SelectType.SelectType_Item) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						popupMsg.CreatePopup(2);
-						if(selectTab != 3 || selectItemId < 3 || selectItemId == 7) {
+						if(selectTab != (int)_SelectType.SelectType_Item || selectItemId < 3 || selectItemId == 7) {
 							popupMsg.CreateQuantity();
 							popupMsg.SetDigitNumber(1);
 							popupMsg.PopupMessage(38, new Vector3(0.5f, 0.5f, -10));
@@ -2393,7 +2393,7 @@ public class UIFrameProcess : MonoBehaviour {
 					popupMsg.PopupButton(1);
 				}
 				else if(frameType == (int)_GuiStatus.GUI_SALES) {
-					if(selectTab == 2) {	// 루어거래는 옵션 조정 추가
+					if(selectTab == (int)_SelectType.SelectType_Lure) {	// 루어거래는 옵션 조정 추가
 						popupMsg.CreatePopup(2);
 						popupMsg.CreateQuantity();
 						popupMsg.SetDigitNumber(1);
@@ -2411,7 +2411,7 @@ public class UIFrameProcess : MonoBehaviour {
 					popupMsg.PopupMessage(9, new Vector3(0, -56.48f, -10));
 
 					// 현재 내구/내구 최대치 표시
-					if(selectTab == 0) {
+					if(selectTab == (int)_SelectType.SelectType_Rod) {
 						RodData rod = Player.Instance().GetRodData(itemIndex);
 						string str = "Durability " + (int)rod.CurDuration + " (" + rod.CurMaxDuration + ")";
 						popupMsg.PopupMessage01(str, new Vector3(0, 4.52f, -10), Color.black);
@@ -2495,7 +2495,7 @@ public class UIFrameProcess : MonoBehaviour {
 		Player p = Player.Instance();
 		// 구입
 		if(frameType == (int)_GuiStatus.GUI_SHOP) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				GameObject go = GlobalData.Instance().rodObject.GetObject(itemIndex);
 				RodData rodData = go.GetComponent<RodData>();
 				Destroy(go);
@@ -2532,7 +2532,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = rodPos[0].rotation;
 				}
 			}
-			else if(selectTab == 1) {
+			else if(selectTab == (int)_SelectType.SelectType_Line) {
 				GameObject go = GlobalData.Instance().lineObject.GetObject(itemIndex);
 				LineData lineData = go.GetComponent<LineData>();
 				Destroy(go);
@@ -2563,7 +2563,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = linePos[0].rotation;
 				}
 			}
-			else if(selectTab == 2) {
+			else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				GameObject go = GlobalData.Instance().lureObject.GetObject(itemIndex);
 				LureData lureData = go.GetComponent<LureData>();
 				Destroy(go);
@@ -2595,7 +2595,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = lurePos[0].rotation;
 				}
 			}
-			else if(selectTab == 3) {
+			else if(selectTab == (int)_SelectType.SelectType_Item) {
 				GameObject go = GlobalData.Instance().itemObject.GetObject(itemIndex);
 				ItemData itemData = go.GetComponent<ItemData>();
 				Destroy(go);
@@ -2687,7 +2687,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 판매
 		else if(frameType == (int)_GuiStatus.GUI_SALES) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				RodData rodData = p.GetRodData(itemIndex);
 				// The sale credits the stored itemCost, which SetRodData computed while this rod
 				// was shown.
@@ -2739,7 +2739,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// 판매금 연출 시작
 				bCoinCount = true;
 			}
-			else if(selectTab == 1) {
+			else if(selectTab == (int)_SelectType.SelectType_Line) {
 				LineData lineData = p.GetLineData(itemIndex);
 				coinTarget = p.Coins + itemCost;
 				p.RemoveLine(itemIndex);
@@ -2787,7 +2787,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// 판매금 연출 시작
 				bCoinCount = true;
 			}
-			else if(selectTab == 2) {
+			else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				LureData lureData = p.GetLureData(itemIndex);
 				coinTarget = p.Coins + quantity*itemCost;
 				// RemoveLure returns a count, and the carousel is rebuilt only when that count is
@@ -2856,7 +2856,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 상점 수리 (5% 확률로 최대치 감소)
 		else if(frameType == (int)_GuiStatus.GUI_LEVELUP) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				RodData rodData = p.GetRodData(itemIndex);
 				// A repair has a 5% chance to lower the maximum durability by 1 or 2 plus 4% of
 				// the current maximum (3% for lines) before it refills. Example: max 100 loses 5
@@ -2885,7 +2885,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 장착창의 강화 또는 수리
 		else if(frameType == (int)_GuiStatus.GUI_INVENTORY) {
-			if(selectTab == 3) {
+			if(selectTab == (int)_SelectType.SelectType_Item) {
 				// 베이스먼트이거나 이미 퍼어몬 사용 중이면 무시
 				if(GlobalData.Instance().PreGameStatus == (int)_PreGameStatus.MY_BASEMENT || GameData.Instance().UsePeromon)	return;
 				// Using item 7 consumes one and sets UsePeromon. It is skipped in the basement, or
@@ -2898,7 +2898,7 @@ public class UIFrameProcess : MonoBehaviour {
 			else if(bSelectRepair) {
 				bSelectRepair = false;
 				
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					// The repair price in premium currency falls into tiers by remaining share: 2
 					// at 80% or more, 3 at 75% or more, 4 at 50% or more, otherwise 5.
@@ -2926,7 +2926,7 @@ public class UIFrameProcess : MonoBehaviour {
 					SetRodData(itemIndex);
 
 					Support.SendLog(111, p.Bucks);		// 판테온은 판테온 사용량을 체크 (111)
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					float curPercent = lineData.CurLength/lineData.length;
 					int cost;
@@ -2959,7 +2959,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else if(bSelectUpgrade){
 				bSelectUpgrade = false;
 
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					
 					// The rod upgrade price is 3 + 2*(level+1), and the line price is 2 +
@@ -2989,7 +2989,7 @@ public class UIFrameProcess : MonoBehaviour {
 					} else {
 						Support.SendLog(121, p.Bucks);							// 판테온은 판테온 사용량을 체크 (121)
 					}
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					
 					int cost = 2 + (lineData.UpgradeLevel+1) * 2;
@@ -3037,15 +3037,15 @@ public class UIFrameProcess : MonoBehaviour {
 					return;
 				}
 
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					rodData.rank -= 1;
 					SetRodData(itemIndex);
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					lineData.rank -= 1;
 					SetLineData(itemIndex);
-				} else if(selectTab == 2) {
+				} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 					LureData lure = p.GetLureData(itemIndex);
 					lure.level--;
 					SetLureData(itemIndex);
@@ -3240,7 +3240,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(1);
 		popupMsg.PopupButton(1);
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			popupMsg.PopupMessage(23, new Vector3(0, 3, -10));
 
 			RodData rodData = Player.Instance().GetRodData(itemIndex);
@@ -3285,7 +3285,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(3);
 		popupMsg.PopupButton(1);
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			string str = GlobalData.Instance().textSetup.GetString((int)GlobalData._Text.LEVELUP_6);
 
 			RodData rodData = Player.Instance().GetRodData(itemIndex);
