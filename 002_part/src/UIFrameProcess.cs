@@ -237,7 +237,7 @@ public class UIFrameProcess : MonoBehaviour {
 				if(frameType != (int)_GuiStatus.GUI_INVENTORY) {
 					// Lures, and items with id below 3 or equal to 7, show the quantity stepper.
 					// Every other item is bought as a single unit.
-					if(selectTab == (int)_SelectType.SelectType_Lure || (selectTab == (int)_SelectType.SelectType_Item && (selectItemId < 3 || selectItemId == 7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
+					if(selectTab == (int)_SelectType.SelectType_Lure || (selectTab == (int)_SelectType.SelectType_Item && (selectItemId < 3 || selectItemId == (int)ItemNameManager._ItemName.PHEROMONE_7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						int arrow = popupMsg.CheckArrowTouch(pos);
 						int max = 99;
 
@@ -989,13 +989,13 @@ public class UIFrameProcess : MonoBehaviour {
 			ItemData data = item.GetComponent<ItemData>();
 			Destroy(item);
 
-			if(data.id == 3) {
+			if(data.id == (int)ItemNameManager._ItemName.TANK_3) {
 				frameObject.SetTextIndex(-1, (int)_TextType.TextType_Param);
 			} else {
 				frameObject.SetTextIndex((int)_Text.text_HaveCountMax, (int)_TextType.TextType_Param);
 			}
 		} else {
-			if(Player.Instance().GetItemID(itemIndex) == 3)
+			if(Player.Instance().GetItemID(itemIndex) == (int)ItemNameManager._ItemName.TANK_3)
 				frameObject.SetTextIndex(-1, (int)_TextType.TextType_Param);
 			else
 				frameObject.SetTextIndex((int)_Text.text_HaveCountMax, (int)_TextType.TextType_Param);
@@ -1731,7 +1731,7 @@ public class UIFrameProcess : MonoBehaviour {
 				}
 
 				// fishTank라면
-				if(itemData.id == 3) {
+				if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {
 					int level = Player.Instance().fishTankLevel;
 
 					// 5레벨 미만이라면 현재 레벨로 조정
@@ -1790,7 +1790,7 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		}
 
-		if(itemData.id == 3) {
+		if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {
 			string tank;
 			int tankIndex;
 			int level = Player.Instance().fishTankLevel;
@@ -2299,7 +2299,7 @@ public class UIFrameProcess : MonoBehaviour {
 				} else {
 					selectItemId = Player.Instance().GetItemID(itemIndex);
 					// 아이템이 퍼어몬 알약이 아니면 선택안됨
-					if(selectItemId != 7) {
+					if(selectItemId != (int)ItemNameManager._ItemName.PHEROMONE_7) {
 						return;
 					} else {
 						GameObject go = (GameObject)Instantiate(popupPrefab);
@@ -2377,7 +2377,7 @@ public class UIFrameProcess : MonoBehaviour {
 					// 수량이 필요한지 검산
 					if(selectTab == (int)_SelectType.SelectType_Lure || selectTab == (int)_SelectType.SelectType_Item) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						popupMsg.CreatePopup(2);
-						if(selectTab != (int)_SelectType.SelectType_Item || selectItemId < 3 || selectItemId == 7) {
+						if(selectTab != (int)_SelectType.SelectType_Item || selectItemId < 3 || selectItemId == (int)ItemNameManager._ItemName.PHEROMONE_7) {
 							popupMsg.CreateQuantity();
 							popupMsg.SetDigitNumber(1);
 							popupMsg.PopupMessage(38, new Vector3(0.5f, 0.5f, -10));
@@ -2608,10 +2608,10 @@ public class UIFrameProcess : MonoBehaviour {
 						coinTarget = p.Coins - quantity * itemData.coinFree;
 					}
 				} else {				// 판테온으로 구입하면
-					if(itemData.id == 7) {
+					if(itemData.id == (int)ItemNameManager._ItemName.PHEROMONE_7) {
 						coinTarget = p.Bucks - quantity * itemData.bucks;
 						Support.SendLog(104, coinTarget);				// 판테온은 판테온 사용량을 체크 (104)
-					} else if(itemData.id == 3) {	// 어항은 어항 레벨 가격 참조
+					} else if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {	// 어항은 어항 레벨 가격 참조
 						// The tank price is read from levelCost at the level after the current
 						// one, matching the shop preview.
 						coinTarget = p.Bucks - itemData.levelCost[p.fishTankLevel+1];
@@ -2621,10 +2621,10 @@ public class UIFrameProcess : MonoBehaviour {
 					bucksCount = true;
 				}
 
-				if(itemData.id < 3 || itemData.id == 7) {		// 수면용품/퍼어몬 알약은 그냥 추가
+				if(itemData.id < 3 || itemData.id == (int)ItemNameManager._ItemName.PHEROMONE_7) {		// 수면용품/퍼어몬 알약은 그냥 추가
                     p.AddItem(itemData.id, quantity);
 				// 어항 업그레이드는 레벨을 1 올리고 아이템을 제거
-				} else if(itemData.id == 3){
+				} else if(itemData.id == (int)ItemNameManager._ItemName.TANK_3){
 					p.FishTankUpgrade();
 
 					itemData.Level++;
@@ -2645,15 +2645,15 @@ public class UIFrameProcess : MonoBehaviour {
 					int skillIndex = itemData.id-11;
 					// Ids 11 to 13 grant item 11 in the counts 30, 50 and 100.
 					quantity = lotteryCount[skillIndex];
-					p.AddItem(11, quantity);
+					p.AddItem((int)ItemNameManager._ItemName.PASS_11, quantity);
 
                     Support.SendLog(123 + skillIndex, coinTarget);      // 판테온은 판테온 사용량을 체크 (123, 124, 125)
 				// 돈 주머니 아이템은 즉시 돈 적립
 				} else {
-					if(itemData.id == 8) {
+					if(itemData.id == (int)ItemNameManager._ItemName.COIN_8) {
 						p.Coins += 1100;
 						Support.SendLog(108, coinTarget);				// 판테온은 판테온 사용량을 체크	(108, 109, 110)
-					} else if(itemData.id == 9) {
+					} else if(itemData.id == (int)ItemNameManager._ItemName.COIN_9) {
 						p.Coins += 5500;
 						Support.SendLog(109, coinTarget);
 					} else {
@@ -2668,7 +2668,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// the bucks left fall short of the next level's cost.
 				if((itemData.id < 3 && coinTarget < itemData.coins) ||								// 수면용품 계산 (코인)
 					(itemData.id > 3 && coinTarget < itemData.bucks) ||								// 복주머니, 퍼어몬 알약 등 계산 (판테온)
-					(itemData.id == 3 && (p.fishTankLevel >= 4 || coinTarget < itemData.levelCost[p.fishTankLevel+1]))) {	// 어항 계산
+					(itemData.id == (int)ItemNameManager._ItemName.TANK_3 && (p.fishTankLevel >= 4 || coinTarget < itemData.levelCost[p.fishTankLevel+1]))) {	// 어항 계산
 					frameObject.ItemDisable(true, false);
 					bItemDisable = true;
 
@@ -3158,11 +3158,11 @@ public class UIFrameProcess : MonoBehaviour {
 			bSClass = true;
 		}
 
-		if(lottery.id == 4) {			// 낚싯대 복주머니
+		if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_ROD_4) {			// 낚싯대 복주머니
 			Player.Instance().AddRod(prize, bSClass);
-		} else if(lottery.id == 5) {	// 루어 복주머니
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LURE_5) {	// 루어 복주머니
 			Player.Instance().AddLure(prize, 10);
-		} else if(lottery.id == 6) {	// 낚싯줄 복주머니
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LINE_6) {	// 낚싯줄 복주머니
 			Player.Instance().AddLine(prize, bSClass);
 		}
 
@@ -3171,7 +3171,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(4);
 		popupMsg.PopupButton(5);
 
-		if(lottery.id == 4) {
+		if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_ROD_4) {
 			GameObject goObject = rodObject.GetObject(prize);			
 			for(int i=0; i<goObject.transform.GetChildCount(); i++) {
 				// Layer 11 puts the prize model in the popup's view. The rod and line copies made
@@ -3191,7 +3191,7 @@ public class UIFrameProcess : MonoBehaviour {
 			popupMsg.SetObject(0, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
 			popupMsg.PopupMessage01(rodData.rodname, new Vector3(0, 164f, -10), Color.blue);
-		} else if(lottery.id == 5) {
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LURE_5) {
 			GameObject goObject = GlobalData.Instance().lureObject.GetObject(prize);			
 			Destroy(goObject.rigidbody);
 
@@ -3205,7 +3205,7 @@ public class UIFrameProcess : MonoBehaviour {
 			popupMsg.SetObject(1, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
 			popupMsg.PopupMessage01(lureData.lurename, new Vector3(0, 164f, -10), Color.blue);
-		} else if(lottery.id == 6) {
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LINE_6) {
 			GameObject goObject = lineObject.GetObject(prize);
 			for(int i=0; i<goObject.transform.GetChildCount(); i++) {
 				goObject.transform.GetChild(i).gameObject.layer = 11;
