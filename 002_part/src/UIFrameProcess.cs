@@ -277,8 +277,8 @@ public class UIFrameProcess : MonoBehaviour {
 				}
 
 				// 버튼 처리
-				int n = popupMsg.CheckButtonTouch(pos);
-				if(n > 0) {
+				int button = popupMsg.CheckButtonTouch(pos);
+				if(button > 0) {
 					popupMsg.DestroyPopup();
 					// The popup prefab root is the parent of the UIPopupMessage object, so
 					// destroying the parent removes the whole popup.
@@ -293,7 +293,7 @@ public class UIFrameProcess : MonoBehaviour {
 					}
 
 					// 복주머니가 아니라면 팝업 종료 체크
-					PopupClose(n);
+					PopupClose(button);
 				}
 
 				bTouched = false;
@@ -1686,11 +1686,11 @@ public class UIFrameProcess : MonoBehaviour {
 		string str = string.Empty;
 		// The tier string runs from E up to the last tier before the first entry of
 		// fishLevelPercent that is zero or less. Example: {5,3,0,...} gives "E-D".
-		int[] ish = lureData.fishLevelPercent;
+		int[] levelPercent = lureData.fishLevelPercent;
 		str += level[0];
 		int i = 1;
-		for(; i<ish.Length; i++) {
-			if(ish[i] <= 0) break;
+		for(; i<levelPercent.Length; i++) {
+			if(levelPercent[i] <= 0) break;
 		}
 		str = str + "-" + level[i-1];
 
@@ -2642,12 +2642,12 @@ public class UIFrameProcess : MonoBehaviour {
 				// 복주머니 이후의 아이템은 사용횟수만큼 11번 아이템 추가
 				} else if(itemData.id > 10) {
 					int[] lotteryCount = {30, 50, 100};
-					int skillIndex = itemData.id-11;
+					int passIndex = itemData.id-11;
 					// Ids 11 to 13 grant item 11 in the counts 30, 50 and 100.
-					quantity = lotteryCount[skillIndex];
+					quantity = lotteryCount[passIndex];
 					p.AddItem((int)ItemNameManager._ItemName.PASS_11, quantity);
 
-                    Support.SendLog(123 + skillIndex, coinTarget);      // 판테온은 판테온 사용량을 체크 (123, 124, 125)
+                    Support.SendLog(123 + passIndex, coinTarget);      // 판테온은 판테온 사용량을 체크 (123, 124, 125)
 				// 돈 주머니 아이템은 즉시 돈 적립
 				} else {
 					if(itemData.id == (int)ItemNameManager._ItemName.COIN_8) {
@@ -3069,26 +3069,26 @@ public class UIFrameProcess : MonoBehaviour {
 	private void CoinCount() {
 		Player p = Player.Instance();
 
-		float cost;
+		float step;
 		if(!bucksCount) {
 			if(p.Coins > coinTarget) {
-				cost = p.Coins-coinTarget;
+				step = p.Coins-coinTarget;
 			} else {
-				cost = coinTarget - p.Coins;
+				step = coinTarget - p.Coins;
 			}
 			
 			// Each frame moves the balance by 10% of the remaining gap, at least 1. Example: a gap
 			// of 500 steps 50, then 45, and so on, until the gap ends in steps of 1.
-			cost *= 0.1f;
-			if(cost < 1)	cost = 1;
+			step *= 0.1f;
+			if(step < 1)	step = 1;
 			
 			// 목표치보다 많으면 감소
 			if(coinTarget < p.Coins) {
-				p.Coins -= (int)cost;
+				p.Coins -= (int)step;
 				if(p.Coins < 0)	p.Coins = 0;
 			// 목표치보다 적으면 증가
 			} else if(coinTarget > Player.Instance().Coins) {
-				p.Coins += (int)cost;
+				p.Coins += (int)step;
 			}
 			// 목표치에 도달하면 처리 끝
 			else {
@@ -3100,21 +3100,21 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		} else {
 			if(p.Bucks > coinTarget) {
-				cost = p.Bucks-coinTarget;
+				step = p.Bucks-coinTarget;
 			} else {
-				cost = coinTarget - p.Bucks;
+				step = coinTarget - p.Bucks;
 			}
 			
-			cost *= 0.1f;
-			if(cost < 1)	cost = 1;
+			step *= 0.1f;
+			if(step < 1)	step = 1;
 			
 			// 목표치보다 많으면 감소
 			if(coinTarget < p.Bucks) {
-				p.Bucks -= (int)cost;
+				p.Bucks -= (int)step;
 				if(p.Bucks < 0)	p.Bucks = 0;
 			// 목표치보다 적으면 증가
 			} else if(coinTarget > Player.Instance().Bucks) {
-				p.Bucks += (int)cost;
+				p.Bucks += (int)step;
 			}
 			// 목표치에 도달하면 처리 끝
 			else {
@@ -3180,13 +3180,13 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 			goObject.layer = 11;
 
-			GameObject go2 = GlobalData.Instance().rodObject.GetObject(prize);
-			RodData rodData = go2.GetComponent<RodData>();
+			GameObject goData = GlobalData.Instance().rodObject.GetObject(prize);
+			RodData rodData = goData.GetComponent<RodData>();
 			if(bSClass) {
 				rodData.SClass = true;
 			}
 			
-			Destroy(go2);
+			Destroy(goData);
 
 			popupMsg.SetObject(0, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
@@ -3212,13 +3212,13 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 			goObject.layer = 11;
 			
-			GameObject go2 = GlobalData.Instance().lineObject.GetObject(prize);
-			LineData lineData = go2.GetComponent<LineData>();
+			GameObject goData = GlobalData.Instance().lineObject.GetObject(prize);
+			LineData lineData = goData.GetComponent<LineData>();
 			if(bSClass) {
 				lineData.SClass = true;
 			}
 			
-			Destroy(go2);
+			Destroy(goData);
 			
 			popupMsg.SetObject(2, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
