@@ -302,7 +302,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 
             // 화살표 터치 처리
-			pos = (Vector2)touch.position;
+			pos = touch.position;
             TouchManager.TouchPoint(ref pos.x, ref pos.y, true);
 
             // The arrow hit zones are in TouchManager coordinates. Their x bounds are scaled by
@@ -3255,8 +3255,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else {
 				cost = 5;
 			}
-			string cos = cost + "Bucks";
-			popupMsg.PopupMessage01(cos, new Vector3(0f, -98.5f, -10), Color.blue);
+			popupMsg.PopupMessage01(cost + "Bucks", new Vector3(0f, -98.5f, -10), Color.blue);
 		} else {
 			popupMsg.PopupMessage(24, new Vector3(0, 3, -10));
 			
@@ -3272,8 +3271,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else {
 				cost = 5;
 			}
-			string cos = cost + "Bucks";
-			popupMsg.PopupMessage01(cos, new Vector3(0f, -98.5f, -10), Color.blue);
+			popupMsg.PopupMessage01(cost + "Bucks", new Vector3(0f, -98.5f, -10), Color.blue);
 		}
 		bPopup = true;
 	}
