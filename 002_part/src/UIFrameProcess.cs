@@ -155,7 +155,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 		// Frame types below 6 are driven by their own sub-frames, so the carousel logic runs only
 		// for the equip, shop, sell and repair screens.
-		if(frameType < 6)
+		if(frameType < (int)_GuiStatus.GUI_INVENTORY)
 			return;
 
 		if(bCoinCount)
@@ -234,10 +234,10 @@ public class UIFrameProcess : MonoBehaviour {
 			// 팝업 처리
 			if(bPopup) {
 				// 수량 처리
-				if(frameType != 6) {
+				if(frameType != (int)_GuiStatus.GUI_INVENTORY) {
 					// Lures, and items with id below 3 or equal to 7, show the quantity stepper.
 					// Every other item is bought as a single unit.
-					if(selectTab == 2 || (selectTab == 3 && (selectItemId < 3 || selectItemId == 7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
+					if(selectTab == (int)_SelectType.SelectType_Lure || (selectTab == (int)_SelectType.SelectType_Item && (selectItemId < 3 || selectItemId == (int)ItemNameManager._ItemName.PHEROMONE_7))) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						int arrow = popupMsg.CheckArrowTouch(pos);
 						int max = 99;
 
@@ -246,7 +246,7 @@ public class UIFrameProcess : MonoBehaviour {
 							int money;
 							// Lure indexes above 27 and items with id 3 or higher are priced in
 							// premium currency, so their maximum comes from Bucks.
-							if(selectTab == 2 && itemIndex > 27 || (selectTab == 3 && selectItemId >= 3)) {
+							if(selectTab == (int)_SelectType.SelectType_Lure && itemIndex > 27 || (selectTab == (int)_SelectType.SelectType_Item && selectItemId >= 3)) {
 								money = Player.Instance().Bucks;
 							} else {
 								money = Player.Instance().Coins;
@@ -277,8 +277,8 @@ public class UIFrameProcess : MonoBehaviour {
 				}
 
 				// 버튼 처리
-				int n = popupMsg.CheckButtonTouch(pos);
-				if(n > 0) {
+				int button = popupMsg.CheckButtonTouch(pos);
+				if(button > 0) {
 					popupMsg.DestroyPopup();
 					// The popup prefab root is the parent of the UIPopupMessage object, so
 					// destroying the parent removes the whole popup.
@@ -293,7 +293,7 @@ public class UIFrameProcess : MonoBehaviour {
 					}
 
 					// 복주머니가 아니라면 팝업 종료 체크
-					PopupClose(n);
+					PopupClose(button);
 				}
 
 				bTouched = false;
@@ -302,7 +302,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 
             // 화살표 터치 처리
-			pos = (Vector2)touch.position;
+			pos = touch.position;
             TouchManager.TouchPoint(ref pos.x, ref pos.y, true);
 
             // The arrow hit zones are in TouchManager coordinates. Their x bounds are scaled by
@@ -463,7 +463,7 @@ public class UIFrameProcess : MonoBehaviour {
 	// 화살표 모션
 	private void MoveNextUpdate() {
 		float fx = 0;
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			fx = rodPos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -501,7 +501,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			fx = linePos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -535,7 +535,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			fx = lurePos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -568,7 +568,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				moveNext = false;
 			}
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			fx = itemPos[2].position.x;
 			Vector3 vNow = uiObject[0].transform.position;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx - 0.2f, ref vel1, 0.2f);
@@ -612,7 +612,7 @@ public class UIFrameProcess : MonoBehaviour {
 		float fx = 0;
 
 		Vector3 vNow = uiObject[0].transform.position;
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			fx = rodPos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -646,7 +646,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			fx = linePos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -678,7 +678,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			fx = lurePos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -711,7 +711,7 @@ public class UIFrameProcess : MonoBehaviour {
 				vel2 = vel1 = 0;
 				movePrev = false;
 			}
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			fx = itemPos[1].position.x;
 			vNow.x = Mathf.SmoothDamp(vNow.x, fx + 0.2f, ref vel1, 0.2f);
 			uiObject[0].transform.position = vNow;
@@ -755,8 +755,8 @@ public class UIFrameProcess : MonoBehaviour {
 		if(tab == selectTab || moveNext || movePrev) return false;
 
 		// 수리에서는 루어/기타아이템 선택불가, 판매에서는 기타아이템 선택불가
-		if((tab == 2 || tab == 3) && (frameType == (int)_GuiStatus.GUI_LEVELUP)) return false;
-		if(tab == 3 && (frameType == (int)_GuiStatus.GUI_SALES)) return false;
+		if((tab == (int)_SelectType.SelectType_Lure || tab == (int)_SelectType.SelectType_Item) && (frameType == (int)_GuiStatus.GUI_LEVELUP)) return false;
+		if(tab == (int)_SelectType.SelectType_Item && (frameType == (int)_GuiStatus.GUI_SALES)) return false;
 
 		// 코인카운트 도중이었다면
 		if(bCoinCount) {
@@ -784,7 +784,7 @@ public class UIFrameProcess : MonoBehaviour {
 		
 		switch(tab)
 		{
-		case 0:
+		case (int)_SelectType.SelectType_Rod:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryRodList(false);
@@ -805,7 +805,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 			break;
 		}
-		case 1:
+		case (int)_SelectType.SelectType_Line:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryLineList();
@@ -826,7 +826,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 			break;
 		}
-		case 2:
+		case (int)_SelectType.SelectType_Lure:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryLureList();
@@ -851,7 +851,7 @@ public class UIFrameProcess : MonoBehaviour {
             }
 			break;
 		}
-		case 3:
+		case (int)_SelectType.SelectType_Item:
 		{
 			if(frameType != (int)_GuiStatus.GUI_SHOP) {
 				SetInventoryItemList();
@@ -989,13 +989,13 @@ public class UIFrameProcess : MonoBehaviour {
 			ItemData data = item.GetComponent<ItemData>();
 			Destroy(item);
 
-			if(data.id == 3) {
+			if(data.id == (int)ItemNameManager._ItemName.TANK_3) {
 				frameObject.SetTextIndex(-1, (int)_TextType.TextType_Param);
 			} else {
 				frameObject.SetTextIndex((int)_Text.text_HaveCountMax, (int)_TextType.TextType_Param);
 			}
 		} else {
-			if(Player.Instance().GetItemID(itemIndex) == 3)
+			if(Player.Instance().GetItemID(itemIndex) == (int)ItemNameManager._ItemName.TANK_3)
 				frameObject.SetTextIndex(-1, (int)_TextType.TextType_Param);
 			else
 				frameObject.SetTextIndex((int)_Text.text_HaveCountMax, (int)_TextType.TextType_Param);
@@ -1686,11 +1686,11 @@ public class UIFrameProcess : MonoBehaviour {
 		string str = string.Empty;
 		// The tier string runs from E up to the last tier before the first entry of
 		// fishLevelPercent that is zero or less. Example: {5,3,0,...} gives "E-D".
-		int[] ish = lureData.fishLevelPercent;
+		int[] levelPercent = lureData.fishLevelPercent;
 		str += level[0];
 		int i = 1;
-		for(; i<ish.Length; i++) {
-			if(ish[i] <= 0) break;
+		for(; i<levelPercent.Length; i++) {
+			if(levelPercent[i] <= 0) break;
 		}
 		str = str + "-" + level[i-1];
 
@@ -1731,7 +1731,7 @@ public class UIFrameProcess : MonoBehaviour {
 				}
 
 				// fishTank라면
-				if(itemData.id == 3) {
+				if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {
 					int level = Player.Instance().fishTankLevel;
 
 					// 5레벨 미만이라면 현재 레벨로 조정
@@ -1790,7 +1790,7 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		}
 
-		if(itemData.id == 3) {
+		if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {
 			string tank;
 			int tankIndex;
 			int level = Player.Instance().fishTankLevel;
@@ -1910,7 +1910,7 @@ public class UIFrameProcess : MonoBehaviour {
 
 		itemIndex++;
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().rodObject.ObjectCount;
@@ -1927,7 +1927,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = rodPos[0].rotation;
 			
 			SetRodData(itemIndex);
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lineObject.ObjectCount;
@@ -1942,7 +1942,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = linePos[0].rotation;
 			
 			SetLineData(itemIndex);
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lureObject.ObjectCount;
@@ -1957,7 +1957,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = lurePos[0].rotation;
 			
 			SetLureData(itemIndex);
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().itemObject.ObjectCount;
@@ -2000,7 +2000,7 @@ public class UIFrameProcess : MonoBehaviour {
 		
 		itemIndex--;
 		
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().rodObject.ObjectCount;
@@ -2015,7 +2015,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = rodPos[0].rotation;
 			
 			SetRodData(itemIndex);
-		} else if(selectTab == 1) {
+		} else if(selectTab == (int)_SelectType.SelectType_Line) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lineObject.ObjectCount;
@@ -2030,7 +2030,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = linePos[0].rotation;
 			
 			SetLineData(itemIndex);
-		} else if(selectTab == 2) {
+		} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().lureObject.ObjectCount;
@@ -2045,7 +2045,7 @@ public class UIFrameProcess : MonoBehaviour {
 			uiObject[0].transform.rotation = lurePos[0].rotation;
 			
 			SetLureData(itemIndex);
-		} else if(selectTab == 3) {
+		} else if(selectTab == (int)_SelectType.SelectType_Item) {
 			int count;
 			if(frameType ==(int)_GuiStatus.GUI_SHOP) {
 				count = GlobalData.Instance().itemObject.ObjectCount;
@@ -2078,7 +2078,7 @@ public class UIFrameProcess : MonoBehaviour {
 		// branch of the update methods. Without it, a second arrow tap or a close during a move
 		// would leave the slots out of step.
 		if(moveNext) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				uiObject[0].transform.position = rodPos[2].position;
 				uiObject[1].transform.position = rodPos[0].position;
 
@@ -2100,7 +2100,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetRodObject(Player.Instance().GetRodID(0), 1);
 					}
 				}
-			} else if(selectTab == 1) {
+			} else if(selectTab == (int)_SelectType.SelectType_Line) {
 				uiObject[0].transform.position = linePos[2].position;
 				uiObject[1].transform.position = linePos[0].position;
 
@@ -2122,7 +2122,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLineObject(Player.Instance().GetLineID(0), 1);
 					}
 				}
-			} else if(selectTab == 2) {
+			} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				uiObject[0].transform.position = lurePos[2].position;
 				uiObject[1].transform.position = lurePos[0].position;
 				
@@ -2144,7 +2144,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLureObject(Player.Instance().GetLureID(0), 1);
 					}
 				}
-			} else if(selectTab == 3) {
+			} else if(selectTab == (int)_SelectType.SelectType_Item) {
 				uiObject[0].transform.position = itemPos[2].position;
 				uiObject[1].transform.position = itemPos[0].position;
 
@@ -2172,7 +2172,7 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		}
 		if(movePrev) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				uiObject[0].transform.position = rodPos[1].position;
 				uiObject[2].transform.position = rodPos[0].position;
 				
@@ -2194,7 +2194,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetRodObject(Player.Instance().GetRodID(Player.Instance().GetRodCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 1) {
+			} else if(selectTab == (int)_SelectType.SelectType_Line) {
 				uiObject[0].transform.position = linePos[1].position;
 				uiObject[2].transform.position = linePos[0].position;
 				
@@ -2216,7 +2216,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLineObject(Player.Instance().GetLineID(Player.Instance().GetLineCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 2) {
+			} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				uiObject[0].transform.position = lurePos[1].position;
 				uiObject[2].transform.position = lurePos[0].position;
 				
@@ -2238,7 +2238,7 @@ public class UIFrameProcess : MonoBehaviour {
 						SetLureObject(Player.Instance().GetLureID(Player.Instance().GetLureCount()-1), 2);
 					}
 				}
-			} else if(selectTab == 3) {
+			} else if(selectTab == (int)_SelectType.SelectType_Item) {
 				uiObject[0].transform.position = itemPos[1].position;
 				uiObject[2].transform.position = itemPos[0].position;
 				
@@ -2276,7 +2276,7 @@ public class UIFrameProcess : MonoBehaviour {
 		if(frameType <= (int)_GuiStatus.GUI_INVENTORY) {
 			if(bItemDisable) {
 				// 루어를 선택했는데 루어가 없으면 아무 처리도 하지 않는다.
-				if(selectTab == 2 && Player.Instance().GetLureCount() <= 0)	return;
+				if(selectTab == (int)_SelectType.SelectType_Lure && Player.Instance().GetLureCount() <= 0)	return;
 
 				GameObject go = (GameObject)Instantiate(popupPrefab);
 				popupMsg = go.transform.GetChild(0).GetComponent<UIPopupMessage>();
@@ -2287,19 +2287,19 @@ public class UIFrameProcess : MonoBehaviour {
 				bPopup = true;
 			} else {
 				// 선택한 장비로 장착 변경
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					Player.Instance().SelectRod = itemIndex;
 					frameObject.SetEquipItem();
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					Player.Instance().SelectLine = itemIndex;
 					frameObject.SetEquipItem();
-				} else if(selectTab == 2) {
+				} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 					Player.Instance().SelectLure = itemIndex;
 					frameObject.SetEquipItem();
 				} else {
 					selectItemId = Player.Instance().GetItemID(itemIndex);
 					// 아이템이 퍼어몬 알약이 아니면 선택안됨
-					if(selectItemId != 7) {
+					if(selectItemId != (int)ItemNameManager._ItemName.PHEROMONE_7) {
 						return;
 					} else {
 						GameObject go = (GameObject)Instantiate(popupPrefab);
@@ -2344,10 +2344,10 @@ public class UIFrameProcess : MonoBehaviour {
 					if(bCoinCount)	return;
 
 					// 장착중인 낚시대나 낚시줄은 판매 불가
-					if(selectTab == 0) {
+					if(selectTab == (int)_SelectType.SelectType_Rod) {
                         if (itemIndex == Player.Instance().SelectRod)
                             return;
-					} else if(selectTab  == 1) {
+					} else if(selectTab  == (int)_SelectType.SelectType_Line) {
                         if (itemIndex == Player.Instance().SelectLine)
                             return;
 					}
@@ -2360,7 +2360,7 @@ public class UIFrameProcess : MonoBehaviour {
 					if(bCoinCount)	return;
 
 					// 기타 아이템시 정보 검색
-					if(selectTab == 3) {
+					if(selectTab == (int)_SelectType.SelectType_Item) {
 						GameObject go = GlobalData.Instance().itemObject.GetObject(itemIndex);
 						ItemData data = go.GetComponent<ItemData>();
 						Destroy(go);
@@ -2375,9 +2375,9 @@ public class UIFrameProcess : MonoBehaviour {
 				// 수량이 필요한 아이템은 수량 표시/조정 버튼을 만들어준다.
 				if(frameType == (int)_GuiStatus.GUI_SHOP) {
 					// 수량이 필요한지 검산
-					if(selectTab == 2 || selectTab == 3) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
+					if(selectTab == (int)_SelectType.SelectType_Lure || selectTab == (int)_SelectType.SelectType_Item) {	// 루어 및 판테온/퍼어몬 알약 거래는 수량 처리
 						popupMsg.CreatePopup(2);
-						if(selectTab != 3 || selectItemId < 3 || selectItemId == 7) {
+						if(selectTab != (int)_SelectType.SelectType_Item || selectItemId < 3 || selectItemId == (int)ItemNameManager._ItemName.PHEROMONE_7) {
 							popupMsg.CreateQuantity();
 							popupMsg.SetDigitNumber(1);
 							popupMsg.PopupMessage(38, new Vector3(0.5f, 0.5f, -10));
@@ -2393,7 +2393,7 @@ public class UIFrameProcess : MonoBehaviour {
 					popupMsg.PopupButton(1);
 				}
 				else if(frameType == (int)_GuiStatus.GUI_SALES) {
-					if(selectTab == 2) {	// 루어거래는 옵션 조정 추가
+					if(selectTab == (int)_SelectType.SelectType_Lure) {	// 루어거래는 옵션 조정 추가
 						popupMsg.CreatePopup(2);
 						popupMsg.CreateQuantity();
 						popupMsg.SetDigitNumber(1);
@@ -2411,7 +2411,7 @@ public class UIFrameProcess : MonoBehaviour {
 					popupMsg.PopupMessage(9, new Vector3(0, -56.48f, -10));
 
 					// 현재 내구/내구 최대치 표시
-					if(selectTab == 0) {
+					if(selectTab == (int)_SelectType.SelectType_Rod) {
 						RodData rod = Player.Instance().GetRodData(itemIndex);
 						string str = "Durability " + (int)rod.CurDuration + " (" + rod.CurMaxDuration + ")";
 						popupMsg.PopupMessage01(str, new Vector3(0, 4.52f, -10), Color.black);
@@ -2495,7 +2495,7 @@ public class UIFrameProcess : MonoBehaviour {
 		Player p = Player.Instance();
 		// 구입
 		if(frameType == (int)_GuiStatus.GUI_SHOP) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				GameObject go = GlobalData.Instance().rodObject.GetObject(itemIndex);
 				RodData rodData = go.GetComponent<RodData>();
 				Destroy(go);
@@ -2532,7 +2532,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = rodPos[0].rotation;
 				}
 			}
-			else if(selectTab == 1) {
+			else if(selectTab == (int)_SelectType.SelectType_Line) {
 				GameObject go = GlobalData.Instance().lineObject.GetObject(itemIndex);
 				LineData lineData = go.GetComponent<LineData>();
 				Destroy(go);
@@ -2563,7 +2563,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = linePos[0].rotation;
 				}
 			}
-			else if(selectTab == 2) {
+			else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				GameObject go = GlobalData.Instance().lureObject.GetObject(itemIndex);
 				LureData lureData = go.GetComponent<LureData>();
 				Destroy(go);
@@ -2595,7 +2595,7 @@ public class UIFrameProcess : MonoBehaviour {
 					uiObject[0].transform.rotation = lurePos[0].rotation;
 				}
 			}
-			else if(selectTab == 3) {
+			else if(selectTab == (int)_SelectType.SelectType_Item) {
 				GameObject go = GlobalData.Instance().itemObject.GetObject(itemIndex);
 				ItemData itemData = go.GetComponent<ItemData>();
 				Destroy(go);
@@ -2608,10 +2608,10 @@ public class UIFrameProcess : MonoBehaviour {
 						coinTarget = p.Coins - quantity * itemData.coinFree;
 					}
 				} else {				// 판테온으로 구입하면
-					if(itemData.id == 7) {
+					if(itemData.id == (int)ItemNameManager._ItemName.PHEROMONE_7) {
 						coinTarget = p.Bucks - quantity * itemData.bucks;
 						Support.SendLog(104, coinTarget);				// 판테온은 판테온 사용량을 체크 (104)
-					} else if(itemData.id == 3) {	// 어항은 어항 레벨 가격 참조
+					} else if(itemData.id == (int)ItemNameManager._ItemName.TANK_3) {	// 어항은 어항 레벨 가격 참조
 						// The tank price is read from levelCost at the level after the current
 						// one, matching the shop preview.
 						coinTarget = p.Bucks - itemData.levelCost[p.fishTankLevel+1];
@@ -2621,10 +2621,10 @@ public class UIFrameProcess : MonoBehaviour {
 					bucksCount = true;
 				}
 
-				if(itemData.id < 3 || itemData.id == 7) {		// 수면용품/퍼어몬 알약은 그냥 추가
+				if(itemData.id < 3 || itemData.id == (int)ItemNameManager._ItemName.PHEROMONE_7) {		// 수면용품/퍼어몬 알약은 그냥 추가
                     p.AddItem(itemData.id, quantity);
 				// 어항 업그레이드는 레벨을 1 올리고 아이템을 제거
-				} else if(itemData.id == 3){
+				} else if(itemData.id == (int)ItemNameManager._ItemName.TANK_3){
 					p.FishTankUpgrade();
 
 					itemData.Level++;
@@ -2642,18 +2642,18 @@ public class UIFrameProcess : MonoBehaviour {
 				// 복주머니 이후의 아이템은 사용횟수만큼 11번 아이템 추가
 				} else if(itemData.id > 10) {
 					int[] lotteryCount = {30, 50, 100};
-					int skillIndex = itemData.id-11;
+					int passIndex = itemData.id-11;
 					// Ids 11 to 13 grant item 11 in the counts 30, 50 and 100.
-					quantity = lotteryCount[skillIndex];
-					p.AddItem(11, quantity);
+					quantity = lotteryCount[passIndex];
+					p.AddItem((int)ItemNameManager._ItemName.PASS_11, quantity);
 
-                    Support.SendLog(123 + skillIndex, coinTarget);      // 판테온은 판테온 사용량을 체크 (123, 124, 125)
+                    Support.SendLog(123 + passIndex, coinTarget);      // 판테온은 판테온 사용량을 체크 (123, 124, 125)
 				// 돈 주머니 아이템은 즉시 돈 적립
 				} else {
-					if(itemData.id == 8) {
+					if(itemData.id == (int)ItemNameManager._ItemName.COIN_8) {
 						p.Coins += 1100;
 						Support.SendLog(108, coinTarget);				// 판테온은 판테온 사용량을 체크	(108, 109, 110)
-					} else if(itemData.id == 9) {
+					} else if(itemData.id == (int)ItemNameManager._ItemName.COIN_9) {
 						p.Coins += 5500;
 						Support.SendLog(109, coinTarget);
 					} else {
@@ -2668,7 +2668,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// the bucks left fall short of the next level's cost.
 				if((itemData.id < 3 && coinTarget < itemData.coins) ||								// 수면용품 계산 (코인)
 					(itemData.id > 3 && coinTarget < itemData.bucks) ||								// 복주머니, 퍼어몬 알약 등 계산 (판테온)
-					(itemData.id == 3 && (p.fishTankLevel >= 4 || coinTarget < itemData.levelCost[p.fishTankLevel+1]))) {	// 어항 계산
+					(itemData.id == (int)ItemNameManager._ItemName.TANK_3 && (p.fishTankLevel >= 4 || coinTarget < itemData.levelCost[p.fishTankLevel+1]))) {	// 어항 계산
 					frameObject.ItemDisable(true, false);
 					bItemDisable = true;
 
@@ -2687,7 +2687,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 판매
 		else if(frameType == (int)_GuiStatus.GUI_SALES) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				RodData rodData = p.GetRodData(itemIndex);
 				// The sale credits the stored itemCost, which SetRodData computed while this rod
 				// was shown.
@@ -2739,7 +2739,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// 판매금 연출 시작
 				bCoinCount = true;
 			}
-			else if(selectTab == 1) {
+			else if(selectTab == (int)_SelectType.SelectType_Line) {
 				LineData lineData = p.GetLineData(itemIndex);
 				coinTarget = p.Coins + itemCost;
 				p.RemoveLine(itemIndex);
@@ -2787,7 +2787,7 @@ public class UIFrameProcess : MonoBehaviour {
 				// 판매금 연출 시작
 				bCoinCount = true;
 			}
-			else if(selectTab == 2) {
+			else if(selectTab == (int)_SelectType.SelectType_Lure) {
 				LureData lureData = p.GetLureData(itemIndex);
 				coinTarget = p.Coins + quantity*itemCost;
 				// RemoveLure returns a count, and the carousel is rebuilt only when that count is
@@ -2856,7 +2856,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 상점 수리 (5% 확률로 최대치 감소)
 		else if(frameType == (int)_GuiStatus.GUI_LEVELUP) {
-			if(selectTab == 0) {
+			if(selectTab == (int)_SelectType.SelectType_Rod) {
 				RodData rodData = p.GetRodData(itemIndex);
 				// A repair has a 5% chance to lower the maximum durability by 1 or 2 plus 4% of
 				// the current maximum (3% for lines) before it refills. Example: max 100 loses 5
@@ -2885,7 +2885,7 @@ public class UIFrameProcess : MonoBehaviour {
 		}
 		// 장착창의 강화 또는 수리
 		else if(frameType == (int)_GuiStatus.GUI_INVENTORY) {
-			if(selectTab == 3) {
+			if(selectTab == (int)_SelectType.SelectType_Item) {
 				// 베이스먼트이거나 이미 퍼어몬 사용 중이면 무시
 				if(GlobalData.Instance().PreGameStatus == (int)_PreGameStatus.MY_BASEMENT || GameData.Instance().UsePeromon)	return;
 				// Using item 7 consumes one and sets UsePeromon. It is skipped in the basement, or
@@ -2898,7 +2898,7 @@ public class UIFrameProcess : MonoBehaviour {
 			else if(bSelectRepair) {
 				bSelectRepair = false;
 				
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					// The repair price in premium currency falls into tiers by remaining share: 2
 					// at 80% or more, 3 at 75% or more, 4 at 50% or more, otherwise 5.
@@ -2926,7 +2926,7 @@ public class UIFrameProcess : MonoBehaviour {
 					SetRodData(itemIndex);
 
 					Support.SendLog(111, p.Bucks);		// 판테온은 판테온 사용량을 체크 (111)
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					float curPercent = lineData.CurLength/lineData.length;
 					int cost;
@@ -2959,7 +2959,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else if(bSelectUpgrade){
 				bSelectUpgrade = false;
 
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					
 					// The rod upgrade price is 3 + 2*(level+1), and the line price is 2 +
@@ -2989,7 +2989,7 @@ public class UIFrameProcess : MonoBehaviour {
 					} else {
 						Support.SendLog(121, p.Bucks);							// 판테온은 판테온 사용량을 체크 (121)
 					}
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					
 					int cost = 2 + (lineData.UpgradeLevel+1) * 2;
@@ -3037,15 +3037,15 @@ public class UIFrameProcess : MonoBehaviour {
 					return;
 				}
 
-				if(selectTab == 0) {
+				if(selectTab == (int)_SelectType.SelectType_Rod) {
 					RodData rodData = p.GetRodData(itemIndex);
 					rodData.rank -= 1;
 					SetRodData(itemIndex);
-				} else if(selectTab == 1) {
+				} else if(selectTab == (int)_SelectType.SelectType_Line) {
 					LineData lineData = p.GetLineData(itemIndex);
 					lineData.rank -= 1;
 					SetLineData(itemIndex);
-				} else if(selectTab == 2) {
+				} else if(selectTab == (int)_SelectType.SelectType_Lure) {
 					LureData lure = p.GetLureData(itemIndex);
 					lure.level--;
 					SetLureData(itemIndex);
@@ -3069,26 +3069,26 @@ public class UIFrameProcess : MonoBehaviour {
 	private void CoinCount() {
 		Player p = Player.Instance();
 
-		float cost;
+		float step;
 		if(!bucksCount) {
 			if(p.Coins > coinTarget) {
-				cost = p.Coins-coinTarget;
+				step = p.Coins-coinTarget;
 			} else {
-				cost = coinTarget - p.Coins;
+				step = coinTarget - p.Coins;
 			}
 			
 			// Each frame moves the balance by 10% of the remaining gap, at least 1. Example: a gap
 			// of 500 steps 50, then 45, and so on, until the gap ends in steps of 1.
-			cost *= 0.1f;
-			if(cost < 1)	cost = 1;
+			step *= 0.1f;
+			if(step < 1)	step = 1;
 			
 			// 목표치보다 많으면 감소
 			if(coinTarget < p.Coins) {
-				p.Coins -= (int)cost;
+				p.Coins -= (int)step;
 				if(p.Coins < 0)	p.Coins = 0;
 			// 목표치보다 적으면 증가
 			} else if(coinTarget > Player.Instance().Coins) {
-				p.Coins += (int)cost;
+				p.Coins += (int)step;
 			}
 			// 목표치에 도달하면 처리 끝
 			else {
@@ -3100,21 +3100,21 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 		} else {
 			if(p.Bucks > coinTarget) {
-				cost = p.Bucks-coinTarget;
+				step = p.Bucks-coinTarget;
 			} else {
-				cost = coinTarget - p.Bucks;
+				step = coinTarget - p.Bucks;
 			}
 			
-			cost *= 0.1f;
-			if(cost < 1)	cost = 1;
+			step *= 0.1f;
+			if(step < 1)	step = 1;
 			
 			// 목표치보다 많으면 감소
 			if(coinTarget < p.Bucks) {
-				p.Bucks -= (int)cost;
+				p.Bucks -= (int)step;
 				if(p.Bucks < 0)	p.Bucks = 0;
 			// 목표치보다 적으면 증가
 			} else if(coinTarget > Player.Instance().Bucks) {
-				p.Bucks += (int)cost;
+				p.Bucks += (int)step;
 			}
 			// 목표치에 도달하면 처리 끝
 			else {
@@ -3158,11 +3158,11 @@ public class UIFrameProcess : MonoBehaviour {
 			bSClass = true;
 		}
 
-		if(lottery.id == 4) {			// 낚싯대 복주머니
+		if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_ROD_4) {			// 낚싯대 복주머니
 			Player.Instance().AddRod(prize, bSClass);
-		} else if(lottery.id == 5) {	// 루어 복주머니
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LURE_5) {	// 루어 복주머니
 			Player.Instance().AddLure(prize, 10);
-		} else if(lottery.id == 6) {	// 낚싯줄 복주머니
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LINE_6) {	// 낚싯줄 복주머니
 			Player.Instance().AddLine(prize, bSClass);
 		}
 
@@ -3171,7 +3171,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(4);
 		popupMsg.PopupButton(5);
 
-		if(lottery.id == 4) {
+		if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_ROD_4) {
 			GameObject goObject = rodObject.GetObject(prize);			
 			for(int i=0; i<goObject.transform.GetChildCount(); i++) {
 				// Layer 11 puts the prize model in the popup's view. The rod and line copies made
@@ -3180,18 +3180,18 @@ public class UIFrameProcess : MonoBehaviour {
 			}
 			goObject.layer = 11;
 
-			GameObject go2 = GlobalData.Instance().rodObject.GetObject(prize);
-			RodData rodData = go2.GetComponent<RodData>();
+			GameObject goData = GlobalData.Instance().rodObject.GetObject(prize);
+			RodData rodData = goData.GetComponent<RodData>();
 			if(bSClass) {
 				rodData.SClass = true;
 			}
 			
-			Destroy(go2);
+			Destroy(goData);
 
 			popupMsg.SetObject(0, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
 			popupMsg.PopupMessage01(rodData.rodname, new Vector3(0, 164f, -10), Color.blue);
-		} else if(lottery.id == 5) {
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LURE_5) {
 			GameObject goObject = GlobalData.Instance().lureObject.GetObject(prize);			
 			Destroy(goObject.rigidbody);
 
@@ -3205,20 +3205,20 @@ public class UIFrameProcess : MonoBehaviour {
 			popupMsg.SetObject(1, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
 			popupMsg.PopupMessage01(lureData.lurename, new Vector3(0, 164f, -10), Color.blue);
-		} else if(lottery.id == 6) {
+		} else if(lottery.id == (int)ItemNameManager._ItemName.LOTTERY_LINE_6) {
 			GameObject goObject = lineObject.GetObject(prize);
 			for(int i=0; i<goObject.transform.GetChildCount(); i++) {
 				goObject.transform.GetChild(i).gameObject.layer = 11;
 			}
 			goObject.layer = 11;
 			
-			GameObject go2 = GlobalData.Instance().lineObject.GetObject(prize);
-			LineData lineData = go2.GetComponent<LineData>();
+			GameObject goData = GlobalData.Instance().lineObject.GetObject(prize);
+			LineData lineData = goData.GetComponent<LineData>();
 			if(bSClass) {
 				lineData.SClass = true;
 			}
 			
-			Destroy(go2);
+			Destroy(goData);
 			
 			popupMsg.SetObject(2, goObject);
 			popupMsg.PopupMessage(12, new Vector3(0, -208f, -10));
@@ -3240,7 +3240,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(1);
 		popupMsg.PopupButton(1);
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			popupMsg.PopupMessage(23, new Vector3(0, 3, -10));
 
 			RodData rodData = Player.Instance().GetRodData(itemIndex);
@@ -3255,8 +3255,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else {
 				cost = 5;
 			}
-			string cos = cost + "Bucks";
-			popupMsg.PopupMessage01(cos, new Vector3(0f, -98.5f, -10), Color.blue);
+			popupMsg.PopupMessage01(cost + "Bucks", new Vector3(0f, -98.5f, -10), Color.blue);
 		} else {
 			popupMsg.PopupMessage(24, new Vector3(0, 3, -10));
 			
@@ -3272,8 +3271,7 @@ public class UIFrameProcess : MonoBehaviour {
 			} else {
 				cost = 5;
 			}
-			string cos = cost + "Bucks";
-			popupMsg.PopupMessage01(cos, new Vector3(0f, -98.5f, -10), Color.blue);
+			popupMsg.PopupMessage01(cost + "Bucks", new Vector3(0f, -98.5f, -10), Color.blue);
 		}
 		bPopup = true;
 	}
@@ -3285,7 +3283,7 @@ public class UIFrameProcess : MonoBehaviour {
 		popupMsg.CreatePopup(3);
 		popupMsg.PopupButton(1);
 
-		if(selectTab == 0) {
+		if(selectTab == (int)_SelectType.SelectType_Rod) {
 			string str = GlobalData.Instance().textSetup.GetString((int)GlobalData._Text.LEVELUP_6);
 
 			RodData rodData = Player.Instance().GetRodData(itemIndex);
