@@ -7,12 +7,12 @@ public class MateriaChange : MonoBehaviour {
 		// Device model 3 shifts non-zero languages two entries further into mat, so language 1
 		// uses mat[3] there and mat[1] elsewhere.
 		int count =  0;
-		if(GlobalData.Instance().DeviceModel == 3)
+		if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 		{
 			count = 2;
 		}
 		
-		if(GlobalData.Instance().Language == 0)
+		if(GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN)
 		{
 		renderer.material = mat[GlobalData.Instance().Language];
 		}
