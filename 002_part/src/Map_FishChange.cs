@@ -9,7 +9,7 @@ public class Map_FishChange : MonoBehaviour {
 	mn = GetComponent<MenuNameManager>();
 		// Only language 0 switches the parent-of-parent material and every menu name texture;
 		// other languages keep the scene defaults.
-		if(GlobalData.Instance().Language == 0)
+		if(GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN)
 		{
 			transform.parent.transform.parent.renderer.material = En;
 			for(int i = 0; i < mn.menuName.Length; i++)
