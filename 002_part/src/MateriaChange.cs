@@ -6,10 +6,10 @@ public class MateriaChange : MonoBehaviour {
 	void Start () {
 		// Device model 3 shifts non-zero languages two entries further into mat, so language 1
 		// uses mat[3] there and mat[1] elsewhere.
-		int count =  0;
+		int offset =  0;
 		if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 		{
-			count = 2;
+			offset = 2;
 		}
 		
 		if(GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN)
@@ -18,7 +18,7 @@ public class MateriaChange : MonoBehaviour {
 		}
 		else
 		{
-		renderer.material = mat[count +GlobalData.Instance().Language];	
+		renderer.material = mat[offset +GlobalData.Instance().Language];	
 		}
 	}
 	
