@@ -17,8 +17,7 @@ public class MapSetting : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// Publishes this map's index before any Start runs, so other objects can read it.
-		GameData gameData = GameData.Instance();
-		gameData.mapIndex = mapIndex;
+		GameData.Instance().mapIndex = mapIndex;
 		Destroy(transform.GetChild(0).gameObject);
 	}
 	
