@@ -200,7 +200,7 @@ public class QuestSceneManager : MonoBehaviour
 		if( count < 3 ) {
 			int num = GlobalData.Instance().questObject.ObjectCount;
 			for( int i = 0; i < num; ++i ) {
-				GameObject obj = GlobalData.Instance().GetQuestData( i ) as GameObject;
+				GameObject obj = GlobalData.Instance().GetQuestData( i );
 				QuestData data = obj.GetComponent<QuestData>();
 
 				// Each fetched object is destroyed when rejected, so every rejected candidate must
@@ -269,7 +269,7 @@ public class QuestSceneManager : MonoBehaviour
 				for( int i = 0; i < availableQuest.Count; ++i ) {
 					// Pool fits in the free slots, so every pooled quest is shown without random
 					// choice.
-					questList[i + start] = ( availableQuest[i] as GameObject ).GetComponent<QuestData>();
+					questList[i + start] = availableQuest[i].GetComponent<QuestData>();
 					boardProcess.SetBoardType( i + start, 0 );
 					if( questList[i + start].NewQuest ) {
 						boardProcess.SetBoardMarkType( i + start, 1 );
@@ -306,7 +306,7 @@ public class QuestSceneManager : MonoBehaviour
 					}
 					rndList.Add( ran );
 				
-					questList[i] = ( availableQuest[ran] as GameObject ).GetComponent<QuestData>();
+					questList[i] = availableQuest[ran].GetComponent<QuestData>();
 					questList[i].Progressed = false;
 					boardProcess.SetBoardType( i, 0 );
 					if( questList[i].NewQuest ) {
