@@ -198,8 +198,8 @@ public class QuestSceneManager : MonoBehaviour
 		availableQuest.Clear();
 
 		if( count < 3 ) {
-			int num = GlobalData.Instance().questObject.ObjectCount;
-			for( int i = 0; i < num; ++i ) {
+			int questCount = GlobalData.Instance().questObject.ObjectCount;
+			for( int i = 0; i < questCount; ++i ) {
 				GameObject obj = GlobalData.Instance().GetQuestData( i );
 				QuestData data = obj.GetComponent<QuestData>();
 
