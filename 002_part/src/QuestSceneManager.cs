@@ -531,7 +531,7 @@ public class QuestSceneManager : MonoBehaviour
 		}
 		else if( q.id < 65 ) {
 			mat = boardProcess.fishTextures[50];
-			if( GlobalData.Instance().Language == 0 )
+			if( GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN )
 				goal += "Over " + q.targetWeight + " lbs";
 			else
 				goal += q.targetWeight + " lbs 이상";
@@ -589,7 +589,7 @@ public class QuestSceneManager : MonoBehaviour
 		if( q.Completed ) { //이미 완료한 퀘스트라면 보상을 준다.
 			popupMsg.CreatePopup(1);
 			string str;
-			if( GlobalData.Instance().Language == 0 ) {
+			if( GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN ) {
 				str = "    You gained \n\n";
 			}
 			else {
@@ -608,8 +608,8 @@ public class QuestSceneManager : MonoBehaviour
 			player.Coins	+= q.rewardCoin;
 			player.Bucks	+= q.rewardBuck;
 
-			Achievement.CheckAchievement( 5, player.Coins );
-			Achievement.CheckAchievement( 6, player.Bucks );
+			Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Coin, player.Coins );
+			Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Bucks, player.Bucks );
 
 			// Each claimed chain quest from id 50 unlocks the next, some only above a player
 			// level; a claim below that level unlocks nothing, and from 65 two ids open at once.
@@ -739,7 +739,7 @@ public class QuestSceneManager : MonoBehaviour
 			}
 		}
 
-		Achievement.CheckAchievement( 2, 0 );
+		Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Quest, 0 );
 	}
 
 	private void OpenFreeLimitPopup( int msg )
