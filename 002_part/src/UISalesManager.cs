@@ -52,7 +52,7 @@ public class UISalesManager : MonoBehaviour
 	void Update () 
 	{
 		// If not ingame
-		if(GlobalData.Instance().GuiStatus != 5)	return;
+		if(GlobalData.Instance().GuiStatus != (int)_GuiStatus.GUI_FISHSALES)	return;
 		
 		// Nothing here runs unless GuiStatus is 5.
 		if(bMovedIn)
@@ -190,7 +190,7 @@ print("SetInfoData" + totalCoins);
 		{
 			bSales = false;		
 			
-			Achievement.CheckAchievement(5, Player.Instance().Coins);			
+			Achievement.CheckAchievement((int)Achievement._ACHIEVEMENT.Coin, Player.Instance().Coins);			
 			
 			// Close Sales UI
 			MapSelectManager manager 
