@@ -174,15 +174,15 @@ print("SetInfoData" + totalCoins);
 	{
 		// Pays 10% of the remaining coins per frame, at least 10 and never more than what is left.
 		// For example, 250 pays 25, then 22, and so on. Amounts under 100 go out in steps of 10.
-		int num = (int)(SalesCoins*0.1f);
+		int payout = (int)(SalesCoins*0.1f);
 		
-		if(num < 10)	num = 10;
+		if(payout < 10)	payout = 10;
 		
-		if(num > SalesCoins)	num = SalesCoins;
+		if(payout > SalesCoins)	payout = SalesCoins;
 		
-		SalesCoins -= num;
+		SalesCoins -= payout;
 		
-		Player.Instance().Coins += num;
+		Player.Instance().Coins += payout;
 		
 		// Once the last coin has been paid, the payout stops, the coin achievement is checked, and
 		// the map select screen is asked to go back.
