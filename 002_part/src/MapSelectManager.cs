@@ -685,12 +685,12 @@ public class MapSelectManager : MonoBehaviour
 					return;
 				}
 			} else {
-				UIFrameProcess quest
+				UIFrameProcess frameProcess
 					= (UIFrameProcess)FindObjectOfType(typeof(UIFrameProcess));
-				if (!quest.FrameShow) {
+				if (!frameProcess.FrameShow) {
 					return;
 				}
-				if (!quest.HideUIFrame()) {
+				if (!frameProcess.HideUIFrame()) {
 					return;
 				}
 			}
