@@ -555,7 +555,7 @@ public class MapSelectManager : MonoBehaviour
 					boatName = "Icebreaker Ticket";
 				}
 			}
-			int index = Player.Instance().FindItem(11);
+			int index = Player.Instance().FindItem((int)ItemNameManager._ItemName.PASS_11);
 			if (index >= 0) {
 				Player.Instance().RemoveItem(index, 1);
 			} else {
