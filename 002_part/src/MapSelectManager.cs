@@ -555,7 +555,7 @@ public class MapSelectManager : MonoBehaviour
 					boatName = "Icebreaker Ticket";
 				}
 			}
-			int index = Player.Instance().FindItem(11);
+			int index = Player.Instance().FindItem((int)ItemNameManager._ItemName.PASS_11);
 			if (index >= 0) {
 				Player.Instance().RemoveItem(index, 1);
 			} else {
@@ -685,12 +685,12 @@ public class MapSelectManager : MonoBehaviour
 					return;
 				}
 			} else {
-				UIFrameProcess quest
+				UIFrameProcess frameProcess
 					= (UIFrameProcess)FindObjectOfType(typeof(UIFrameProcess));
-				if (!quest.FrameShow) {
+				if (!frameProcess.FrameShow) {
 					return;
 				}
-				if (!quest.HideUIFrame()) {
+				if (!frameProcess.HideUIFrame()) {
 					return;
 				}
 			}

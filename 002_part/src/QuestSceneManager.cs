@@ -198,9 +198,9 @@ public class QuestSceneManager : MonoBehaviour
 		availableQuest.Clear();
 
 		if( count < 3 ) {
-			int num = GlobalData.Instance().questObject.ObjectCount;
-			for( int i = 0; i < num; ++i ) {
-				GameObject obj = GlobalData.Instance().GetQuestData( i ) as GameObject;
+			int questCount = GlobalData.Instance().questObject.ObjectCount;
+			for( int i = 0; i < questCount; ++i ) {
+				GameObject obj = GlobalData.Instance().GetQuestData( i );
 				QuestData data = obj.GetComponent<QuestData>();
 
 				// Each fetched object is destroyed when rejected, so every rejected candidate must
@@ -269,7 +269,7 @@ public class QuestSceneManager : MonoBehaviour
 				for( int i = 0; i < availableQuest.Count; ++i ) {
 					// Pool fits in the free slots, so every pooled quest is shown without random
 					// choice.
-					questList[i + start] = ( availableQuest[i] as GameObject ).GetComponent<QuestData>();
+					questList[i + start] = availableQuest[i].GetComponent<QuestData>();
 					boardProcess.SetBoardType( i + start, 0 );
 					if( questList[i + start].NewQuest ) {
 						boardProcess.SetBoardMarkType( i + start, 1 );
@@ -306,7 +306,7 @@ public class QuestSceneManager : MonoBehaviour
 					}
 					rndList.Add( ran );
 				
-					questList[i] = ( availableQuest[ran] as GameObject ).GetComponent<QuestData>();
+					questList[i] = availableQuest[ran].GetComponent<QuestData>();
 					questList[i].Progressed = false;
 					boardProcess.SetBoardType( i, 0 );
 					if( questList[i].NewQuest ) {
@@ -531,7 +531,7 @@ public class QuestSceneManager : MonoBehaviour
 		}
 		else if( q.id < 65 ) {
 			mat = boardProcess.fishTextures[50];
-			if( GlobalData.Instance().Language == 0 )
+			if( GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN )
 				goal += "Over " + q.targetWeight + " lbs";
 			else
 				goal += q.targetWeight + " lbs 이상";
@@ -589,7 +589,7 @@ public class QuestSceneManager : MonoBehaviour
 		if( q.Completed ) { //이미 완료한 퀘스트라면 보상을 준다.
 			popupMsg.CreatePopup(1);
 			string str;
-			if( GlobalData.Instance().Language == 0 ) {
+			if( GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN ) {
 				str = "    You gained \n\n";
 			}
 			else {
@@ -608,8 +608,8 @@ public class QuestSceneManager : MonoBehaviour
 			player.Coins	+= q.rewardCoin;
 			player.Bucks	+= q.rewardBuck;
 
-			Achievement.CheckAchievement( 5, player.Coins );
-			Achievement.CheckAchievement( 6, player.Bucks );
+			Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Coin, player.Coins );
+			Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Bucks, player.Bucks );
 
 			// Each claimed chain quest from id 50 unlocks the next, some only above a player
 			// level; a claim below that level unlocks nothing, and from 65 two ids open at once.
@@ -739,7 +739,7 @@ public class QuestSceneManager : MonoBehaviour
 			}
 		}
 
-		Achievement.CheckAchievement( 2, 0 );
+		Achievement.CheckAchievement( (int)Achievement._ACHIEVEMENT.Quest, 0 );
 	}
 
 	private void OpenFreeLimitPopup( int msg )
