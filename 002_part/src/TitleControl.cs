@@ -272,7 +272,7 @@ public class TitleControl : MonoBehaviour {
 			int lastHowToPos = 1920;
 			
 			//ipad 버전
-			if(GlobalData.Instance().DeviceModel == 3)				 
+			if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)				 
 				lastHowToPos = 2160;
 			
 			//펑션키 사용법 마지막 - 마지막 맵으로 위치 제한
@@ -375,7 +375,7 @@ public class TitleControl : MonoBehaviour {
 						
 						case 1 : // PARAMETER
 							titleSprite.HideMenu();
-							GlobalData.Instance().GuiStatus = 1;
+							GlobalData.Instance().GuiStatus = (int)_GuiStatus.GUI_OPTION;
 							UIFrameProcess.Instance().FrameStart();
 							titleLayOut.ShowTitle();
 							titleLayOut.ShowBack();
@@ -429,7 +429,7 @@ public class TitleControl : MonoBehaviour {
 		int gab = 640;
 
 		//ipad 버전
-		if(GlobalData.Instance().DeviceModel == 3){				 
+		if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD){				 
 			gab = 720;	
 		}
 		
