@@ -166,7 +166,7 @@ public class UITitleSprite : MonoBehaviour
 												);	
 		
 		obj = new GameObject("sideBar");		
-		if(GlobalData.Instance().DeviceModel == 3)
+		if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 		{
 			obj.transform.position = new Vector3(225, 0.0f, 0.0f);
 		}
@@ -330,7 +330,7 @@ public class UITitleSprite : MonoBehaviour
 			menuButton[3].clientTransform.position = pos;			
 			pos = sideBar.clientTransform.position;
 			float myx= 185.0f;
-			if(GlobalData.Instance().DeviceModel == 3)
+			if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 			{
 				myx = 225.0f;
 			}			
