@@ -7,7 +7,7 @@ public class RF_MaterialChange : MonoBehaviour {
 	public Material En;
 
 	void Start () {
-		if(GlobalData.Instance().Language == 0){
+		if(GlobalData.Instance().Language == (int)GlobalData._Language.LAN_EN){
 		    transform.renderer.material = En;
 		}
 	}
