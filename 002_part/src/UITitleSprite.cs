@@ -408,8 +408,8 @@ public class UITitleSprite : MonoBehaviour
 		
 		// The hit box is the sprite's width and height centred on the button, edges excluded. It
 		// ignores the 1.2 press scale.
-		float width = (float)menuButton[index].width*0.5f;
-		float height = (float)menuButton[index].height*0.5f;	
+		float width = menuButton[index].width*0.5f;
+		float height = menuButton[index].height*0.5f;	
 		
 		if(touchPos.x > pos.x - width &&
 			touchPos.x < pos.x + width &&
