@@ -260,7 +260,7 @@ public class lureControl : MonoBehaviour
 
             SetLureType(selectedLure);
 
-            ((SpringJoint)(rodCon.rodEdgePos.GetComponent<SpringJoint>())).connectedBody = rigidbody;
+            rodCon.rodEdgePos.GetComponent<SpringJoint>().connectedBody = rigidbody;
 
             maxLength = false;
         }
@@ -302,7 +302,7 @@ public class lureControl : MonoBehaviour
             fishManager.transform.position = transform.position;
             fishManager.rigidbody.useGravity = true;
             fishManager.rigidbody.velocity = Vector3.zero;
-            ((HingeJoint)(rigidbody.GetComponent<HingeJoint>())).connectedBody = fishManager.rigidbody;
+            rigidbody.GetComponent<HingeJoint>().connectedBody = fishManager.rigidbody;
 
             savedLength = 100f;
 
@@ -346,7 +346,7 @@ public class lureControl : MonoBehaviour
         gameData.SetLureData(Player.Instance().GetSelectLureData());
 
         lureObject = obj;
-        ((HingeJoint)(rigidbody.GetComponent<HingeJoint>())).connectedBody = lureObject.rigidbody;
+        rigidbody.GetComponent<HingeJoint>().connectedBody = lureObject.rigidbody;
     }
 
     public void ChangeLure(int type)
@@ -365,7 +365,7 @@ public class lureControl : MonoBehaviour
         // The hinge is moved to dummyBody at the lure's position so the joint keeps a body after
         // the lure is deleted.
         dummyBody.transform.position = transform.position;
-        ((HingeJoint)(rigidbody.GetComponent<HingeJoint>())).connectedBody = dummyBody;
+        rigidbody.GetComponent<HingeJoint>().connectedBody = dummyBody;
     }
 
     public void DisableLine()
