@@ -329,14 +329,14 @@ public class UITitleSprite : MonoBehaviour
 			pos.x = Mathf.SmoothDamp(pos.x, 103, ref velocity[4], 0.35f);
 			menuButton[3].clientTransform.position = pos;			
 			pos = sideBar.clientTransform.position;
-			float myx= 185.0f;
+			float sideBarX= 185.0f;
 			if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 			{
-				myx = 225.0f;
+				sideBarX = 225.0f;
 			}			
 			// This target has to match the x value chosen in Start for the same DeviceModel, or
 			// the bar ends in a different place.
-			pos.x = Mathf.SmoothDamp(pos.x, myx, ref velocity[8], 0.35f);
+			pos.x = Mathf.SmoothDamp(pos.x, sideBarX, ref velocity[8], 0.35f);
 			sideBar.clientTransform.position = pos;
 			
 			// 백플레인 
