@@ -35,13 +35,13 @@ public class UIReel : MonoBehaviour
 												);		 
 		reelBackSprite.SetColor(new Color(1.0f, 1.0f, 1.0f, 0.3f));
 	
-		GameObject obj1 = new GameObject();		
-		obj1.name = "ReelHandle";	
-		obj1.transform.position = new Vector3(GlobalData.Instance().option.reelPosX, GlobalData.Instance().option.reelPosY, 0.0f);
-		obj1.transform.rotation = Quaternion.identity;
-		obj1.transform.localScale = Vector3.one*0.9f;
-		obj1.layer = 8;
-		reelHandleSprite = spriteMan.AddSprite(obj1, 
+		GameObject handleObj = new GameObject();		
+		handleObj.name = "ReelHandle";	
+		handleObj.transform.position = new Vector3(GlobalData.Instance().option.reelPosX, GlobalData.Instance().option.reelPosY, 0.0f);
+		handleObj.transform.rotation = Quaternion.identity;
+		handleObj.transform.localScale = Vector3.one*0.9f;
+		handleObj.layer = 8;
+		reelHandleSprite = spriteMan.AddSprite(handleObj, 
 												460.0f, 
 												140.0f, 
 												0, 
