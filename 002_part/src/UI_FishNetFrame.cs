@@ -106,9 +106,9 @@ public class UI_FishNetFrame : MonoBehaviour
 				buttonDir = 1;
 			}
 			
-			Vector3 preset = prevButton.clientTransform.position;
-			preset.x -= 1;
-			prevButton.clientTransform.position = preset;			
+			Vector3 prevPos = prevButton.clientTransform.position;
+			prevPos.x -= 1;
+			prevButton.clientTransform.position = prevPos;			
 		}
 		else if(buttonDir == 1)
 		{
@@ -121,9 +121,9 @@ public class UI_FishNetFrame : MonoBehaviour
 				buttonDir = 0;
 			}		
 
-			Vector3 preset = prevButton.clientTransform.position;
-			preset.x += 1;
-			prevButton.clientTransform.position = preset;				
+			Vector3 prevPos = prevButton.clientTransform.position;
+			prevPos.x += 1;
+			prevButton.clientTransform.position = prevPos;				
 		}		
 	}
 	
