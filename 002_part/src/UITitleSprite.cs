@@ -166,7 +166,7 @@ public class UITitleSprite : MonoBehaviour
 												);	
 		
 		obj = new GameObject("sideBar");		
-		if(GlobalData.Instance().DeviceModel == 3)
+		if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 		{
 			obj.transform.position = new Vector3(225, 0.0f, 0.0f);
 		}
@@ -329,14 +329,14 @@ public class UITitleSprite : MonoBehaviour
 			pos.x = Mathf.SmoothDamp(pos.x, 103, ref velocity[4], 0.35f);
 			menuButton[3].clientTransform.position = pos;			
 			pos = sideBar.clientTransform.position;
-			float myx= 185.0f;
-			if(GlobalData.Instance().DeviceModel == 3)
+			float sideBarX= 185.0f;
+			if(GlobalData.Instance().DeviceModel == GlobalData._DeviceModel.IPAD)
 			{
-				myx = 225.0f;
+				sideBarX = 225.0f;
 			}			
 			// This target has to match the x value chosen in Start for the same DeviceModel, or
 			// the bar ends in a different place.
-			pos.x = Mathf.SmoothDamp(pos.x, myx, ref velocity[8], 0.35f);
+			pos.x = Mathf.SmoothDamp(pos.x, sideBarX, ref velocity[8], 0.35f);
 			sideBar.clientTransform.position = pos;
 			
 			// 백플레인 
@@ -408,8 +408,8 @@ public class UITitleSprite : MonoBehaviour
 		
 		// The hit box is the sprite's width and height centred on the button, edges excluded. It
 		// ignores the 1.2 press scale.
-		float width = (float)menuButton[index].width*0.5f;
-		float height = (float)menuButton[index].height*0.5f;	
+		float width = menuButton[index].width*0.5f;
+		float height = menuButton[index].height*0.5f;	
 		
 		if(touchPos.x > pos.x - width &&
 			touchPos.x < pos.x + width &&
