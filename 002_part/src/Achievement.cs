@@ -7,7 +7,7 @@ public class ACHIEVEMENT {
 }
 
 /// <summary>
-/// Records progress per achievement id (saved with the profile). Reporting to a game service is not rebuilt.
+/// Records progress per achievement id (saved with the profile); nothing is reported to a game service.
 /// </summary>
 public class Achievement {
 	public enum _ACHIEVEMENT { Quest = 2, Coin = 5, Bucks = 6, Enhancement = 7 }
