@@ -194,7 +194,7 @@ public class GameState : MonoBehaviour {
 	}
 
 	float RodPower() {
-		return (float)Player.Instance().GetSelectRodData().power;
+		return Player.Instance().GetSelectRodData().power;
 	}
 
 	void Cast(float power) {
@@ -281,8 +281,7 @@ public class GameState : MonoBehaviour {
 			gameData.SetDistance(distance);
 		}
 		else if(state == _State.state_Battle) {
-			Player p = Player.Instance();
-			tension += degrees / 360.0f * 100.0f * fish.power / (RodPower() + (float)p.GetSelectLineData().tension);
+			tension += degrees / 360.0f * 100.0f * fish.power / (RodPower() + Player.Instance().GetSelectLineData().tension);
 			rod.SetBend(tension);
 			if(tension >= 100.0f) {
 				ChangeState(_State.state_Failed);
