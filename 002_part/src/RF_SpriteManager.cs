@@ -19,7 +19,7 @@ public class RF_SpriteManager : MonoBehaviour
 			managers.Add(this);
 		Sprite s = new Sprite(client.transform, width, height, billboarded);
 		s.lowerLeftUV = PixelCoordToUVCoord(left, bottom);
-		s.uvDimensions = new Vector2((float)pixelWidth / TextureWidth(), (float)pixelHeight / TextureHeight());
+		s.uvDimensions = new Vector2(pixelWidth / TextureWidth(), pixelHeight / TextureHeight());
 		s.Transform();
 		sprites.Add(s);
 		return s;
@@ -37,7 +37,7 @@ public class RF_SpriteManager : MonoBehaviour
 
 	public Vector2 PixelCoordToUVCoord(int x, int y)
 	{
-		return new Vector2((float)x / TextureWidth(), 1.0f - (float)y / TextureHeight());
+		return new Vector2(x / TextureWidth(), 1.0f - y / TextureHeight());
 	}
 
 	Texture MainTexture()
