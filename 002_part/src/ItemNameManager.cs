@@ -47,7 +47,7 @@ public class ItemNameManager : MonoBehaviour
 		if(type == TYPE_ITEM && id >= (int)_ItemName.LOTTERY_5)
 			return "Boat Pass";
 		if(type == TYPE_ITEM && id >= (int)_ItemName.TANK_6)
-			return GetName(TYPE_ITEM, 3) + " Lv " + (id - (int)_ItemName.TANK_6 + 1);
+			return GetName(TYPE_ITEM, (int)_ItemName.TANK_3) + " Lv " + (id - (int)_ItemName.TANK_6 + 1);
 
 		ObjectSetup set = type == TYPE_ROD ? g.rodObject : type == TYPE_LINE ? g.lineObject : type == TYPE_LURE ? g.lureObject : g.itemObject;
 		GameObject go = set.objectList[id];
