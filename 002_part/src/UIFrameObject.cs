@@ -97,8 +97,8 @@ public class UIFrameObject : MonoBehaviour
 		moveBackEnd = false;
 
 		for(int i = 0; i < 4; i++)
-			tabs[i].active = !(mode == 3 && i >= 2) && !(mode == 2 && i == 3);
-		SelectButton(0);
+			tabs[i].active = !(mode == 3 && i >= (int)_SelectType.SelectType_Lure) && !(mode == 2 && i == (int)_SelectType.SelectType_Item);
+		SelectButton((int)_SelectType.SelectType_Rod);
 		ShowNextButton(false);
 		ShowPrevButton(false);
 		ShowRepairIcon(false);
