@@ -43,7 +43,7 @@ static class MapSel {
 }
 
 public class MapSelectTests : GameTest {
-	// Job 1: the overview, music volume from the options, tutorial 0 then 1 and 2, the player saved
+	// The overview, music volume from the options, tutorial 0 then 1 and 2, the player saved
 	[Fact]
 	public void OpeningShowsTheOverviewTheTutorialAndSaves () {
 		Game.Start();
@@ -64,7 +64,7 @@ public class MapSelectTests : GameTest {
 		Assert.NotEqual("", Game.Show("MessageBox02"));
 	}
 
-	// Job 2: a marker selects its map; the right third goes to the next map (from the last, the first); back returns to the overview
+	// A marker selects its map; the right third goes to the next map (from the last, the first); back returns to the overview
 	[Fact]
 	public void MarkerSelectsAMapTheRightThirdMovesOnAndBackReturns () {
 		MapSel.Open();
@@ -84,7 +84,7 @@ public class MapSelectTests : GameTest {
 		Assert.Equal(overview, cam.transform.position);
 	}
 
-	// Job 3: launching map 0 loads scene 4 with the fishing UI over it
+	// Launching map 0 loads scene 4 with the fishing UI over it
 	[Fact]
 	public void LaunchLoadsTheMapWithTheFishingUi () {
 		MapSel.Open();
@@ -139,7 +139,7 @@ public class MapSelectTests : GameTest {
 		for (int i = 0; i < owned.Length; i++) Assert.Equal(left[i], p.FindItem(owned[i]) < 0 ? 0 : p.GetItemData(p.FindItem(owned[i])).Quantity);
 	}
 
-	// Job 4: each menu button opens its frame or scene; back reopens the menu and saves
+	// Each menu button opens its frame or scene; back reopens the menu and saves
 	[Theory]
 	[InlineData(0, GUI_STATE.NEWGAME_MENU, "FrameStatOption/StatFrame")]
 	[InlineData(1, GUI_STATE.LOADGAME_MENU, "FrameObject/FrameBack")]
@@ -161,7 +161,7 @@ public class MapSelectTests : GameTest {
 		Assert.True(File.Exists(GlobalData.FileIO.ProfilePath));
 	}
 
-	// Job 5: the store and harbor markers open their panels; each button opens its frame or the quest board; back reopens the panel
+	// The store and harbor markers open their panels; each button opens its frame or the quest board; back reopens the panel
 	[Theory]
 	[InlineData(5, 0, GUI_STATE.STORE_FISH, "FishSales/SalesObject/SalesBoard")]
 	[InlineData(5, 1, GUI_STATE.STORE_LURE, "FrameObject/FrameBack")]
@@ -186,7 +186,7 @@ public class MapSelectTests : GameTest {
 		Assert.NotEqual("", Game.Show("MenuButton/"));
 	}
 
-	// Job 6: back steps one level at a time; from the overview it loads the title
+	// Back steps one level at a time; from the overview it loads the title
 	[Fact]
 	public void BackStepsOneLevelThenReturnsToTheTitle () {
 		MapSel.Open();
@@ -222,7 +222,7 @@ public class MapSelectTests : GameTest {
 		Assert.Equal(1, Application.loadedLevel);
 	}
 
-	// Job 7: the free version shows the offer-wall and full-version buttons; they answer through their stand-ins, and the banner follows the panels
+	// The free version shows the offer-wall and full-version buttons; they answer through their stand-ins, and the banner follows the panels
 	[Fact]
 	public void FreeVersionButtonsAnswerAndTheBannerFollowsThePanels () {
 		MapSel.Open();
