@@ -56,7 +56,7 @@ public class FishingTests : GameTest {
 	static readonly int[] OnlyC = { 0, 0, 100, 0, 0, 0, 0 };
 	static readonly int[] Never = { 0, 0, 0, 0, 0, 0, 0 };
 
-	// ---- 1. Arriving at a map ----
+	// ---- Arriving at a map ----
 
 	[Fact]
 	public void ArrivingAtEachMapShowsItAndHangsTheLureAtTheRodTip () {
@@ -83,7 +83,7 @@ public class FishingTests : GameTest {
 		}
 	}
 
-	// ---- 2. Casting ----
+	// ---- Casting ----
 
 	[Fact]
 	public void ASwipeCastsTheLureOntoTheWaterWithASplash () {
@@ -100,7 +100,7 @@ public class FishingTests : GameTest {
 		Assert.Contains("ReelBack", Game.Show("Reel"));
 	}
 
-	// ---- 3. Reeling ----
+	// ---- Reeling ----
 
 	[Fact]
 	public void ReelingWithoutABiteBringsTheLureBackToIdle () {
@@ -122,7 +122,7 @@ public class FishingTests : GameTest {
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(LureData)));
 	}
 
-	// ---- 4. Bite and battle ----
+	// ---- Bite and battle ----
 
 	[Fact]
 	public void ABiteStartsABattleThatWearsTheTackleAndReelsTheFishIn () {
@@ -139,7 +139,7 @@ public class FishingTests : GameTest {
 		Angler.ReelUntil(GameState._State.state_Result);
 	}
 
-	// ---- 5. Catch ----
+	// ---- Catch ----
 
 	[Fact]
 	public void CatchKeepsTheFishGivesExperienceAndAdvancesTheQuest () {
@@ -160,7 +160,7 @@ public class FishingTests : GameTest {
 		Assert.DoesNotContain("UI_Catch", Game.Show("UI_"));
 	}
 
-	// ---- 6. Back: the select view ----
+	// ---- Back: the select view ----
 
 	[Fact]
 	public void BackAtSeaShowsTheSelectViewWhoseMapSelectReturnsWithThePlayerSaved () {
@@ -179,7 +179,7 @@ public class FishingTests : GameTest {
 		Assert.Equal(42f, Player.Instance().GetSelectRodData().CurDuration);
 	}
 
-	// ---- 7. The equipment frame at sea ----
+	// ---- The equipment frame at sea ----
 
 	[Fact]
 	public void APheromonePillIsUsedAtSeaUntilTheReturnToMapSelect () {

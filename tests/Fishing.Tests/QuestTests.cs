@@ -45,7 +45,7 @@ static class Board {
 }
 
 public class QuestTests : GameTest {
-	// 1. Moves in over the back plane, then the map goes; held, completed, offered and NEW boards; a drag scrolls
+	// Moves in over the back plane, then the map goes; held, completed, offered and NEW boards; a drag scrolls
 	[Fact]
 	public void BoardMovesInShowsItsQuestsAndScrolls () {
 		Board.Open((p, g) => {
@@ -88,7 +88,7 @@ public class QuestTests : GameTest {
 		q.SendMessage("TouchEnded", t);
 	}
 
-	// 2. The info popup of each goal kind: title, quest text, goal, reward, action; it scrolls and closes
+	// The info popup of each goal kind: title, quest text, goal, reward, action; it scrolls and closes
 	[Theory]
 	[InlineData(-1, "Catch Sardine", "The harbor master wants this fish.\nCatch it and come back.", "Sardine (0 /1)", "Exp         20 XP\nCoins      100\nBucks      0", "Accept")]
 	[InlineData(50, "Over 5 lbs", "Catch a big fish over the goal weight.", "Over 5 lbs (0 /1)", "Exp         40 XP\nCoins      300\nBucks      1", "Abandon")]
@@ -116,7 +116,7 @@ public class QuestTests : GameTest {
 	}
 	const float ButtonYAt0 = Board.ButtonY - 160;
 
-	// 3. Accept holds the quest and the board refills; abandon asks, No keeps it, Yes gives it back
+	// Accept holds the quest and the board refills; abandon asks, No keeps it, Yes gives it back
 	[Fact]
 	public void AcceptThenAbandonRefillTheBoard () {
 		Board.Open();
@@ -139,7 +139,7 @@ public class QuestTests : GameTest {
 		Assert.Equal(new[] { "Quest 0", "Quest 1", "Quest 2" }, new[] { Board.Slot(0), Board.Slot(1), Board.Slot(2) });
 	}
 
-	// 4. Claim pays, unlocks the next chain quest, removes it, ranks up
+	// Claim pays, unlocks the next chain quest, removes it, ranks up
 	[Fact]
 	public void ClaimPaysUnlocksRemovesAndRanksUp () {
 		Board.Open((p, g) => {
@@ -169,7 +169,7 @@ public class QuestTests : GameTest {
 		Assert.Equal("", Game.Show("Popup(Clone)"));
 	}
 
-	// 5. Back closes the info popup, then the board moves out and the scene goes; the harbor panel returns
+	// Back closes the info popup, then the board moves out and the scene goes; the harbor panel returns
 	[Fact]
 	public void BackClosesPopupThenBoard () {
 		Board.Open();
