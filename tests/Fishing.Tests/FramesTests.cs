@@ -50,8 +50,6 @@ public class FramesTests : GameTest {
 		base.Dispose();
 	}
 
-	// ---- one test a job ----
-
 	[Fact]
 	public void StatsFrameShowsTheProfile () {
 		Frames.Open("menu", 0, p => { p.Coins = 2500000; p.Bucks = 12345; p.ExpPoint = 40; });

@@ -56,8 +56,6 @@ public class TitleTests : GameTest {
 		base.Dispose();
 	}
 
-	// ---- the jobs ----
-
 	[Fact]
 	public void StartLoadsThePlayerAndSlidesTheTitleIn () {
 		TitleSteps.WithFish(0, 1.5f, false);
