@@ -162,7 +162,7 @@ public class GlobalData : MonoBehaviour {
 	// The free, ad-supported build; the paid variant is a purchase, so nothing here turns it off.
 	public static bool freeVersion = true;
 	// The ad banner has been set up this session.
-	public static bool flag;
+	public static bool bannerSetUp;
 	public static float scrHeight;
 
 	private static GlobalData s_Instance = null;

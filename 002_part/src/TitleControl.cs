@@ -54,7 +54,7 @@ public class TitleControl : MonoBehaviour {
 		
 		titleSprite.ShowRENMENEXZoneIcon(true);
 		
-		if(GlobalData.flag){
+		if(GlobalData.bannerSetUp){
 			if(GlobalData.freeVersion){
 				TapJoy.ShowTapJoyBanner(false);
 			}
@@ -66,12 +66,12 @@ public class TitleControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs once per session: after it sets GlobalData.flag, later Starts only show the banner
+	/// Runs once per session: after it sets GlobalData.bannerSetUp, later Starts only show the banner
 	/// instead of configuring it again.
 	/// </summary>
 	IEnumerator Delay(){
 		yield return new WaitForSeconds(1f);
-		GlobalData.flag = true;
+		GlobalData.bannerSetUp = true;
 		
 		
 		// Exact float comparison, so only a height of exactly 800 selects ad content size 1.

@@ -14,7 +14,7 @@ static class TitleSteps {
 	public static void Boot (bool free = true, int frames = 100) {
 		Engine.Reset();
 		GlobalData.freeVersion = free;
-		GlobalData.flag = false;
+		GlobalData.bannerSetUp = false;
 		FishingScenes.Register();
 		Engine.LoadScene("0");
 		Engine.Run(frames);
@@ -181,9 +181,9 @@ public class TitleTests : GameTest {
 		System.Console.SetOut(log);
 		try {
 			TitleSteps.Boot(frames: 45);
-			Assert.False(GlobalData.flag);
+			Assert.False(GlobalData.bannerSetUp);
 			Engine.Run(10);
-			Assert.True(GlobalData.flag);
+			Assert.True(GlobalData.bannerSetUp);
 			Engine.Run(50);
 			TitleSteps.Tap(-230, -310);
 			TitleSteps.Tap(-240, 450);
@@ -239,7 +239,7 @@ public class TitleTests : GameTest {
 	public void PaidVersionKeepsTheLogoAndSetsUpNoBanner () {
 		TitleSteps.Boot(free: false);
 		Assert.Equal("TitleLogo", TitleSteps.Mat("TitleLogo"));
-		Assert.False(GlobalData.flag);
+		Assert.False(GlobalData.bannerSetUp);
 	}
 
 	[Fact]
