@@ -44,7 +44,7 @@ public class AvoidObstacle : MonoBehaviour
                 raycastDistance *= 1.414f;
                 turnDir = 0;
                 if (Physics.Raycast(checkPos, myTransform.right, out hit, raycastDistance))
-                    turnDir = 0 - raycastDir;
+                    turnDir = -raycastDir;
                 // This reads hit even when the right ray missed, so the value may come from an
                 // earlier raycast; it only matters when the left ray also hits.
                 hitDistanceRight = (hit.point - myTransform.position).sqrMagnitude;
@@ -54,7 +54,7 @@ public class AvoidObstacle : MonoBehaviour
                     else if (!(hitDistanceRight <= (hit.point - myTransform.position).sqrMagnitude))
                         turnDir = raycastDir;
                     else
-                        turnDir = 0 - raycastDir;
+                        turnDir = -raycastDir;
                 // Neither side blocked, so the direction is chosen at random.
                 if (turnDir == 0)
                     turnDir = (UnityEngine.Random.value >= 0.5f ? 1 : -1);
@@ -155,6 +155,6 @@ public class AvoidObstacle : MonoBehaviour
     {
         // checkPos is only refreshed in RaycastCheck, so during a turn these probes start from the
         // position of the last check.
-        return (Physics.Raycast(checkPos + myTransform.right * boundDist, myTransform.forward * raycastDir, out hit, raycastDistance) || Physics.Raycast(checkPos, myTransform.forward * raycastDir, out hit, raycastDistance)) ? true : false;
+        return Physics.Raycast(checkPos + myTransform.right * boundDist, myTransform.forward * raycastDir, out hit, raycastDistance) || Physics.Raycast(checkPos, myTransform.forward * raycastDir, out hit, raycastDistance);
     }
 }

@@ -105,7 +105,7 @@ public class PlayerMove : MonoBehaviour
 	
 	public virtual void OnCollisionExit ()
 	{
-		if ((collisionCount -= 1) == 0)
+		if (--collisionCount == 0)
 		{
 			UI.use.ShowLine(1, false);
 			if (blockedAudioPlaying)
