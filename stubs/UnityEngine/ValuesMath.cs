@@ -131,7 +131,3 @@ namespace UnityEngine
 		Joystick4Button10, Joystick4Button11, Joystick4Button12, Joystick4Button13, Joystick4Button14, Joystick4Button15, Joystick4Button16, Joystick4Button17, Joystick4Button18, Joystick4Button19
 	}
 }
-
-namespace UnityEngine.StandIn
-{
-}
