@@ -20,7 +20,7 @@ public class UI : MonoBehaviour {
 	
 	private Camera myCam;
 	private string scoreString = "score    ";
-	private string scoreString2 = "high score    ";
+	private string highscoreString = "high score    ";
 	private string[] currentStrings;
 	private int radarCircleResolution = 40;
 	
@@ -227,7 +227,7 @@ public class UI : MonoBehaviour {
 		string highscoreRight = highscore.ToString("0000");
 		// Pads the label so the text is 18 characters wide. For example, "0042" takes the first 14
 		// characters of the label.
-		currentStrings[4] = scoreString2.Substring(0, 18-highscoreRight.Length) + highscoreRight;
+		currentStrings[4] = highscoreString.Substring(0, 18-highscoreRight.Length) + highscoreRight;
 		Vector.MakeTextInLine (charLines[4], currentStrings[4], new Vector2(Screen.width-Screen.height*0.485f, Screen.height-Screen.height*0.141f), Screen.height*0.017f);
 		Vector.DrawLine (charLines[4]);
 	}
